@@ -1,0 +1,8 @@
+namespace Dortetia.Database.Gruppen
+{
+    public enum eGruppenModus
+    {
+        Kombinieren,
+        Summe,
+    }
+}

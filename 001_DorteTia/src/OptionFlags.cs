@@ -1,0 +1,24 @@
+using System;
+
+[Flags]
+internal enum OptionFlags
+{
+	/// <summary>
+	/// LowBits masks values 1 through 6, which are a number, not single bits. The higher members
+	/// are independent flags.
+	/// </summary>
+	LowBits = 7,
+	None = 0,
+	Flag1 = 1,
+	Flag2 = 2,
+	Flag3 = 3,
+	Flag4 = 4,
+	Flag5 = 5,
+	Flag6 = 6,
+	Flag16 = 16,
+	Flag32 = 32,
+	Flag64 = 64,
+	Flag128 = 128,
+	Flag256 = 256,
+	Flag512 = 512
+}

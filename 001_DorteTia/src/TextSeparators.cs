@@ -1,0 +1,9 @@
+using System.Windows.Forms;
+
+internal static class TextSeparators
+{
+	/// <summary>
+	/// Holds the two separator characters, semicolon and colon.
+	/// </summary>
+	private const string Separators = ";:";
+}

@@ -1,0 +1,85 @@
+using System.Collections.ObjectModel;
+using System.Windows.Controls;
+
+namespace Dortetia.FragenControls.Gruppen
+{
+    /// <summary>
+    /// Interaction logic for GruppenAuswahlControl.xaml
+    /// </summary>
+    public partial class GruppenAuswahlControl : UserControl
+    {
+        private const int ALLE_FRAGEN_ID = 0;
+
+        public GruppenAuswahlControl()
+        {
+            InitializeComponent();
+            Init();
+            lvGruppen.Focus();
+        }
+
+        /// <summary>
+        /// Initialisiere die List der Elemente
+        /// </summary>
+        void Init()
+        {
+        }
+
+
+        /// <summary>
+        /// Gruppe mit der gegebenen ID selektieren
+        /// </summary>
+        public int SelectedGruppe
+        {
+            get 
+            { 
+                // No selection, or an item of another type, yields 0, the same value as
+                // ALLE_FRAGEN_ID.
+                GruppenItem item = lvGruppen.SelectedItem as GruppenItem;
+                if (item != null)
+                    return item.ID;
+                else 
+                    return 0;
+            }
+            set
+            {
+                bool gruppe_gefunsden = false;
+                // Does nothing while the list has no ObservableCollection of GruppenItem as its
+                // source.
+                ObservableCollection<GruppenItem> gruppen = lvGruppen.ItemsSource as ObservableCollection<GruppenItem>;
+                if (gruppen != null)
+                {
+                    // The loop does not stop at the first match, so with duplicate IDs the last
+                    // matching item stays selected.
+                    foreach (GruppenItem item in gruppen)
+                    {
+                        if (item.ID == value)
+                        {
+                            lvGruppen.SelectedItem = item;
+                            gruppe_gefunsden = true;
+                        }
+                    }
+
+                    // An unknown ID falls back to the first row rather than leaving the old
+                    // selection in place.
+                    if (!gruppe_gefunsden)
+                        lvGruppen.SelectedIndex = 0;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Dummy ... es gibt keine Einstellungen
+        /// </summary>
+        public void Load()
+        {
+        }
+
+        /// <summary>
+        /// Dummy ... es gibt keine Einstellungen
+        /// </summary>
+        public void Save()
+        {
+        }
+
+    }
+}
