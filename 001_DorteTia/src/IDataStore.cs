@@ -17,3 +17,14 @@ internal interface IDataStore : IDisposable
 
 	object GetValue(string name);
 }
+
+/// <summary>
+/// Shared by both stores: a name without blanks stands for a whole table.
+/// </summary>
+internal static class DataStoreSql
+{
+	internal static string SelectText(string name)
+	{
+		return name.IndexOf(' ') < 0 ? "SELECT * FROM [" + name + "]" : name;
+	}
+}

@@ -1,4 +1,3 @@
-using FLCommon.Common;
 using System;
 using System.Security.Cryptography;
 

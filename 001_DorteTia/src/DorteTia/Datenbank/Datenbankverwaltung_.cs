@@ -1,4 +1,5 @@
 using DorteTia.Datenbank;
+using Dortetia.Common.Helper;
 using System;
 using System.Collections.Generic;
 
@@ -62,11 +63,11 @@ namespace DorteTia.Datenbank
 
 		#region Properties
 
-		public bool IsGruppenEnabled { get; }
+		public bool IsGruppenEnabled { get { lock (_gruppenLock) return (_enabled ?? (_enabled = EinzigeZeile("GruppenExtInfo").GetDataAsBool("IsEnabled"))).Value; } }
 
-		bool HasVokabeln { get; }
+		bool HasVokabeln { get { lock (_vokabelLock) return Tabelle("FrageVokabel")?.Rows.Count > 0; } }
 
-		public bool IsVokabelEnabled { get; }
+		public bool IsVokabelEnabled { get { return HasVokabeln && GetInfoRow().GetDataAsBool("IstVokabelAktiv"); } }
 
 		public static bool IsUsbStickContext { get; set; }
 
