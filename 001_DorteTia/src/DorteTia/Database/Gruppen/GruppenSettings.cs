@@ -8,20 +8,20 @@ namespace Dortetia.Database.Gruppen
 	[Serializable()]
 	public class GruppenSettings
 	{
-		private string[] _scheinZiel;
+		private string[] _scheinZiel = new string[0];
 		/// <summary>
 		/// Null means the user has not yet answered whether a certificate is held.
 		/// </summary>
 		private bool? _istScheinVorhanden;
-		private string[] _scheinVorhanden;
+		private string[] _scheinVorhanden = new string[0];
 
 		#region Properties
 
-		public string[] ScheinZiel { get; set; }
+		public string[] ScheinZiel { get { return _scheinZiel; } set { _scheinZiel = value; } }
 
-		public bool? IstScheinVorhanden { get; set; }
+		public bool? IstScheinVorhanden { get { return _istScheinVorhanden; } set { _istScheinVorhanden = value; } }
 
-		public string[] ScheinVorhanden { get; set; }
+		public string[] ScheinVorhanden { get { return _scheinVorhanden; } set { _scheinVorhanden = value; } }
 
 		#endregion Properties
 	}

@@ -14,11 +14,11 @@ namespace Dortetia.Database.Gruppen
 
 		#region Properties
 
-		public string Beschreibung { get; set; }
+		public string Beschreibung { get { return _beschreibung; } set { _beschreibung = value; } }
 
-		public bool IsMessageGruppe { get; set; }
+		public bool IsMessageGruppe { get { return _isMessageGruppe; } set { _isMessageGruppe = value; } }
 
-		public int Id { get; set; }
+		public int Id { get { return _id; } set { _id = value; } }
 
 		#endregion Properties
 

@@ -19,11 +19,11 @@ namespace Dortetia.FragenControls.Gruppen
 		/// <summary>
 		/// ID of the certificate, kept as a string identifier.
 		/// </summary>
-		public string ID { get; set; }
+		public string ID { get { return _id; } set { _id = value; } }
 
-		public string Name { get; set; }
+		public string Name { get { return _name; } set { _name = value; } }
 
-		public bool IsChecked { get; set; }
+		public bool IsChecked { get { return _isChecked; } set { _isChecked = value; PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("IsChecked")); } }
 
 		#endregion Public Properties
 	}
