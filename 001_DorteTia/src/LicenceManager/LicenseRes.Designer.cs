@@ -77,5 +77,29 @@ namespace LicenceManager {
 				return Resources.GetString("AbkürzungPflegechart", resourceCulture);
 			}
 		}
+		
+		internal static string STR_Fehler {
+			get {
+				return Resources.GetString("STR_Fehler", resourceCulture);
+			}
+		}
+		
+		internal static string STR_LicenseFehlerText {
+			get {
+				return Resources.GetString("STR_LicenseFehlerText", resourceCulture);
+			}
+		}
+		
+		internal static string STR_UnvollstaendigeDatenText {
+			get {
+				return Resources.GetString("STR_UnvollstaendigeDatenText", resourceCulture);
+			}
+		}
+		
+		internal static string STR_UnvollstaendigeDatenTitel {
+			get {
+				return Resources.GetString("STR_UnvollstaendigeDatenTitel", resourceCulture);
+			}
+		}
 	}
 }

@@ -7,12 +7,7 @@ using CommonLib.Shared;
 
 namespace Shared.Lizenz
 {
-    internal enum LiMaType
-    {
-        KeyBased,
-        UsbBinded,
-        Unknown
-    }
+    // LiMaType (KeyBased, UsbBinded, Unknown) ist in DorteTia definiert (001 Shared/Lizenz/LiMaType.cs).
 
     internal class LiMaTypeInfo
     {

@@ -204,8 +204,10 @@ namespace Shared.Lizenz
         /// <param name="e">EventArgs</param>
         private void LicenseWindow_FormClosing(object sender, FormClosingEventArgs e)
         {
-            // nur Abbrechen wenn keine gültige Lizenz eingegeben wurde
-            if ((this.DialogResult != DialogResult.OK) && (Modus == LicensingModus.Protection))
+            // nur Abbrechen wenn keine gültige Lizenz eingegeben wurde; nicht erneut, wenn Application.Exit
+            // aus TerminateApplication dieses Ereignis auslöst (Mono ruft es sonst ohne Ende wieder auf)
+            if ((this.DialogResult != DialogResult.OK) && (Modus == LicensingModus.Protection)
+                && e.CloseReason != CloseReason.ApplicationExitCall)
             {
                 LiMa.TerminateApplication();
             }
