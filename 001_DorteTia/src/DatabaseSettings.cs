@@ -5,7 +5,7 @@ internal static class DatabaseSettings
 	/// <summary>
 	/// Folder name for media files.
 	/// </summary>
-	const string MEDIENPFAD = "Data";
+	internal const string MEDIENPFAD = "Data";
 
 	#endregion Constants
 

@@ -1,3 +1,6 @@
+using Dortetia.Common.Helper;
+using DorteTia.Datenbank;
+
 namespace Dortetia
 {
     public static class VirtualThemenHelper
@@ -9,8 +12,50 @@ namespace Dortetia
 
 		private static readonly bool isActive;
 
+		/// <summary>
+		/// Bit positions of the real topic ID and of the part number inside a virtual ID.
+		/// </summary>
 		private static readonly int firstOffset;
 
 		private static readonly int secondOffset;
+
+		/// <summary>
+		/// Read at first use, after Init: Einstellungen.VirtualThemenEnabled switches virtual topics on.
+		/// </summary>
+		static VirtualThemenHelper()
+		{
+			isActive = Datenbankverwaltung.GetInstance().GetEinstellungenRow().GetDataAsBool("VirtualThemenEnabled");
+			firstOffset = 0;
+			secondOffset = 16;
+		}
+
+		internal static bool IsActive { get { return isActive; } }
+
+		/// <summary>
+		/// The virtual ID of part teil (from 1) of a topic.
+		/// </summary>
+		internal static int GetVirtualId(int themaId, int teil)
+		{
+			return VirtualFlag | (teil << secondOffset) | (themaId << firstOffset);
+		}
+
+		/// <summary>
+		/// The real topic ID of a virtual ID; any other ID, and every ID while virtual topics are
+		/// off, is returned unchanged.
+		/// </summary>
+		public static int GetIdFromVirtualId(int id)
+		{
+			if (!isActive || (id & VirtualFlag) == 0)
+				return id;
+			return ((id & ~VirtualFlag) >> firstOffset) & ((1 << (secondOffset - firstOffset)) - 1);
+		}
+
+		/// <summary>
+		/// The part number of a virtual ID, 0 for a real topic ID.
+		/// </summary>
+		internal static int GetTeilFromVirtualId(int id)
+		{
+			return GetIdFromVirtualId(id) == id ? 0 : (id & ~VirtualFlag) >> secondOffset;
+		}
 	}
 }

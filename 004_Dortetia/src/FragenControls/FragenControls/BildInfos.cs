@@ -91,7 +91,7 @@ namespace Dortetia.FragenControls.FragenControls
             {
                 // Without pictures, a new dummy image is created from the FLDesign resource on
                 // every call.
-                return Vorhanden ? First.AsImage : new BitmapImage(new System.Uri("pack://application:,,/FLDesign;component/CentralDesign/Images/DummyBild.png"));
+                return Vorhanden ? First.AsImage : new BitmapImage(new System.Uri("pack://application:,,,/FLDesign;component/CentralDesign/Images/DummyBild.png"));
             }
         }
 

@@ -157,7 +157,7 @@ namespace Dortetia.FragenControls.FragenControls
                 ResourceDictionary dict = new ResourceDictionary();
                 // The dictionary is loaded from the FLDesign assembly on every call. All icon keys
                 // below must exist in it.
-                dict.Source = new Uri("pack://application:,,/FLDesign;component/RessourceDictionary.xaml", UriKind.RelativeOrAbsolute);
+                dict.Source = new Uri("pack://application:,,,/FLDesign;component/RessourceDictionary.xaml", UriKind.RelativeOrAbsolute);
 
                 System.Windows.Media.Imaging.BitmapImage icon = null;
 

@@ -3,6 +3,7 @@ using System.Data;
 using DorteTia.Auswahldefinition;
 using Dortetia.Common.Fragen;
 using Dortetia.Common.Helper;
+using Dortetia.FragenControls.FragenControls;
 using Dortetia.FragenControls.VocCorrector;
 using Dortetia.FragenControls.Properties;
 

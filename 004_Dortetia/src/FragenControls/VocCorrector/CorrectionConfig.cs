@@ -15,6 +15,12 @@ namespace Dortetia.FragenControls.VocCorrector
         /// </summary>
         public const string Key = "VocCorrectionConfigKey";
 
+        /// <summary>
+        /// Load and Save find the profile entry by this key, so renaming it hides settings saved
+        /// earlier.
+        /// </summary>
+        public const string key = Key;
+
         public bool UseAlternativen { get; set; }
         public bool IgnoreGrossKleinschreibung { get; set; }
         public bool IgnoreToBe { get; set; }

@@ -46,7 +46,7 @@ namespace Dortetia.FragenControls.VocCorrector
         public void Load()
         {
             Benutzerdaten userData = Benutzerverwaltung.Instance.Benutzerdaten;
-            // With no entry stored under the key, the fallback leaves every option off.
+            // With no entry stored under the key, the fallback shows the default options.
             var config = userData.GetDaten<CorrectionConfig>(CorrectionConfig.key, new CorrectionConfig());
 
             SetCorrectionConfig(config);

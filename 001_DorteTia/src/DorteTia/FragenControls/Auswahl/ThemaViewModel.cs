@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Windows.Media.Imaging;
@@ -30,27 +31,40 @@ namespace Dortetia.FragenControls.Auswahl
 
 		public event PropertyChangedEventHandler PropertyChanged;
 
+		public ThemaViewModel(int id, string title, string description, IList<ThemaViewModel> unterthemen)
+		{
+			_id = id;
+			_title = title;
+			_description = description;
+			_unterthemenVM = new ReadOnlyCollection<ThemaViewModel>(unterthemen);
+		}
+
+		private void OnPropertyChanged(string name)
+		{
+			PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
+		}
+
 		#region Public Properties
 
 
-		public string Title { get; private set; }
+		public string Title { get { return _title; } private set { _title = value; OnPropertyChanged("Title"); } }
 
-		public string Description { get; private set; }
+		public string Description { get { return _description; } private set { _description = value; OnPropertyChanged("Description"); } }
 
-		public BitmapImage KenntnisImage { get; set; }
+		public BitmapImage KenntnisImage { get { return _kenntnisImage; } set { _kenntnisImage = value; OnPropertyChanged("KenntnisImage"); } }
 
-		public string KenntnisToolTip { get; private set; }
+		public string KenntnisToolTip { get { return _kenntnisTooltip; } private set { _kenntnisTooltip = value; OnPropertyChanged("KenntnisToolTip"); } }
 
-		public int Id { get; private set; }
+		public int Id { get { return _id; } private set { _id = value; OnPropertyChanged("Id"); } }
 
-		public bool IsExpanded { get; set; }
+		public bool IsExpanded { get { return _isExpanded; } set { _isExpanded = value; OnPropertyChanged("IsExpanded"); } }
 
 		/// <summary>
 		/// Bound two-way, so changes made from code are reflected in the view.
 		/// </summary>
-		public bool IsSelected { get; set; }
+		public bool IsSelected { get { return _isSelected; } set { _isSelected = value; OnPropertyChanged("IsSelected"); } }
 
-		public ReadOnlyCollection<ThemaViewModel> Unterthemen { get; private set; }
+		public ReadOnlyCollection<ThemaViewModel> Unterthemen { get { return _unterthemenVM; } private set { _unterthemenVM = value; OnPropertyChanged("Unterthemen"); } }
 
 		#endregion Public Properties
 	}

@@ -1,0 +1,9 @@
+namespace DorteTia.Auswahldefinition
+{
+	public enum eReihenfolge
+	{
+		normal,
+		umgekehrt,
+		random,
+	}
+}
