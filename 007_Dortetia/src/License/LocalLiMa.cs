@@ -8,7 +8,6 @@ using CommonLib.Generics;
 using System.Diagnostics;
 using System.IO;
 using System.Security.Principal;
-using CommonLib.MessageTransport;
 
 namespace Dortetia.License
 {
