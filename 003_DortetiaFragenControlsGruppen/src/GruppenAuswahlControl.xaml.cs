@@ -1,5 +1,9 @@
 using System.Collections.ObjectModel;
+using System.Data;
 using System.Windows.Controls;
+using Dortetia.Common.Helper;
+using DorteTia.Benutzer;
+using DorteTia.Datenbank;
 
 namespace Dortetia.FragenControls.Gruppen
 {
@@ -9,11 +13,13 @@ namespace Dortetia.FragenControls.Gruppen
     public partial class GruppenAuswahlControl : UserControl
     {
         private const int ALLE_FRAGEN_ID = 0;
+        private const string KEY_GRUPPE = "GruppenAuswahl_SelectedGruppe";
 
         public GruppenAuswahlControl()
         {
             InitializeComponent();
             Init();
+            Load();
             lvGruppen.Focus();
         }
 
@@ -22,6 +28,12 @@ namespace Dortetia.FragenControls.Gruppen
         /// </summary>
         void Init()
         {
+            // "Alle Fragen" first, then the groups of table Gruppen.
+            ObservableCollection<GruppenItem> gruppen = new ObservableCollection<GruppenItem>();
+            gruppen.Add(new GruppenItem(ALLE_FRAGEN_ID, "Alle Fragen"));
+            foreach (DataRow row in Datenbankverwaltung.GetInstance().GetGruppenTabelle("Gruppen").Rows)
+                gruppen.Add(new GruppenItem(row.GetDataAsInt("GruppenID"), row.GetDataAsString("Name")));
+            lvGruppen.ItemsSource = gruppen;
         }
 
 
@@ -68,17 +80,19 @@ namespace Dortetia.FragenControls.Gruppen
         }
 
         /// <summary>
-        /// Dummy ... es gibt keine Einstellungen
+        /// Selects the group kept in the user data (none kept: all questions).
         /// </summary>
         public void Load()
         {
+            SelectedGruppe = Benutzerverwaltung.Instance.Benutzerdaten.GetDaten<int>(KEY_GRUPPE, ALLE_FRAGEN_ID);
         }
 
         /// <summary>
-        /// Dummy ... es gibt keine Einstellungen
+        /// Keeps the chosen group in the user data.
         /// </summary>
         public void Save()
         {
+            Benutzerverwaltung.Instance.Benutzerdaten.SaveDaten(KEY_GRUPPE, SelectedGruppe);
         }
 
     }

@@ -35,6 +35,8 @@ namespace Dortetia.FragenControls.Gruppen
             // GruppenData reads back from DataContext, so replacing the DataContext also changes
             // what the pages see.
             DataContext = gruppenData;
+            ctlHeader.Titel = Title;
+            ctlHeader.UnterTitel = gruppenData.Beschreibung;
         }
         
 

@@ -241,7 +241,7 @@ namespace FLPrinting
       bool bMoreData = false;
       do
       {
-        actualHeight += m_listPartsFragen[m_listCounter].GetHeightOfActualPartAndMoveForward(PrintContext, out bMoreData);
+        actualHeight = m_listPartsFragen[m_listCounter].GetHeightOfActualPartAndMoveForward(PrintContext, out bMoreData);
         fragenHeight += actualHeight;
       } while (bMoreData && actualHeight < m_karteiKartenSize.Height);
       // Measuring moved the question forward, so the reset is needed before it is printed.
@@ -275,15 +275,15 @@ namespace FLPrinting
           if (this.m_listCounter >= this.m_listPartsFragen.Count)
             return nKarteikartenAmWerkeln;
 
+          // Pagegrenzen anpassen; first, so the size check measures in this card's cell with
+          // this side's selection
+          this.AdjustWorkingRectangle(e, spalte, zeile);
           if (!CheckSizeOfActualKarteikastenFrage(e))
           {
             return 0;
           }
           else
           {
-            // Pagegrenzen anpassen
-            this.AdjustWorkingRectangle(e, spalte, zeile);
-
             // und jetzt drucken
             bool bMoreData = false;
             do
@@ -322,15 +322,15 @@ namespace FLPrinting
           if (this.m_listCounter >= this.m_listPartsFragen.Count)
             return nKarteikartenAmWerkeln;
 
+          // Pagegrenzen anpassen; first, so the size check measures in this card's cell with
+          // this side's selection
+          this.AdjustWorkingRectangle(e, spalte, zeile);
           if (!CheckSizeOfActualKarteikastenFrage(e))
           {
             return nKarteikartenAmWerkeln;
           }
           else
           {
-            // Pagegrenzen anpassen
-            this.AdjustWorkingRectangle(e, spalte, zeile);
-
             // und jetzt drucken
             this.m_listPartsFragen[this.m_listCounter].Print(PrintContext);
             nKarteikartenAmWerkeln += 1;

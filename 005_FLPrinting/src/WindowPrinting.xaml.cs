@@ -83,7 +83,7 @@ namespace FLPrinting
             _templateLoader.LoadTemplates();
 
             // More than one template is needed to offer flash cards; otherwise every print choice
-            // whose Tag has the Karteikarte bit is hidden, which covers Tag 8 and Tag 24.
+            // whose Tag has the Karteikarte bit is hidden, which covers Tag 9 and Tag 25.
             if (_templateLoader.KarteikartenTemplates.Templates.Count > 1)
             {
                 _templateLoader.FillToComboBox(cmbKarteikartenAuswahl);
@@ -614,7 +614,7 @@ namespace FLPrinting
                 fdl.ShowEffects = false;
                 fdl.ShowApply = false;
 
-                if (fdl.ShowDialog() == DialogResult.OK)
+                if (fdl.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
                     lblFontPreview.FontFamily = new FontFamily(fdl.Font.Name);
                     lblFontPreview.FontSize = fdl.Font.Size;
@@ -720,7 +720,7 @@ namespace FLPrinting
                 if (!AskForDocumentRefresh())
                     return;
 
-                if (_printDialog.ShowDialog() == DialogResult.OK)
+                if (_printDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
                     // The cached paper sizes are cleared because the print dialog may have
                     // switched printer or paper.
@@ -742,9 +742,9 @@ namespace FLPrinting
             if (!CheckIfIsPrintingAllowedAndDisplayMessage())
                 return;
 
-            // Only the "task and solution" card mode (Tag 24) has these bits; it prints the
-            // fronts, then after the stack is turned over prints the solutions as a second pass.
-            if ((GetPrintPartSelection() & ePrintPartSelection.KarteikarteMitAufgabeUndLoesung) != 0)
+            // Only the card modes (Tags 9 and 25) have this bit; on a single-sided printer they
+            // print the fronts, then after the stack is turned over the solutions as a second pass.
+            if ((GetPrintPartSelection() & ePrintPartSelection.Karteikarte) != 0)
             {
                 _printDocument.Print();
 
@@ -757,7 +757,7 @@ namespace FLPrinting
 
                     // Only "Yes" starts the second pass; "No" and "Cancel" leave just the fronts
                     // printed.
-                    if (result == DialogResult.Yes)
+                    if (result == System.Windows.Forms.DialogResult.Yes)
                     {
                         _printDocument.PrintKarteikartenLoesung();
                     }
@@ -792,7 +792,7 @@ namespace FLPrinting
                     "Die Druckvorschau ist nicht aktuell, möchten Sie den Druck jetzt abbrechen und zunächst die Druckvorschau aktualisieren?",
                     "Fragebogen drucken", System.Windows.Forms.MessageBoxButtons.YesNo,
                     System.Windows.Forms.MessageBoxIcon.Question);
-                if (result == DialogResult.Yes)
+                if (result == System.Windows.Forms.DialogResult.Yes)
                 {
                     RefreshDocument();
                     printCanceled = true;
@@ -838,7 +838,7 @@ namespace FLPrinting
                 Document = _printDocument
             };
 
-            if (pgs.ShowDialog() == DialogResult.OK)
+            if (pgs.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
                 SetDocumentAsChanged();
                 // Cleared after a page setup, since paper or printer may have changed.
@@ -848,9 +848,8 @@ namespace FLPrinting
 
         private void btnZoomIn_Click(object sender, RoutedEventArgs e)
         {
-            // Finds the smallest preset zoom above the current one. The delta starts equal to the
-            // current zoom, so the first larger item is always taken; for example at 0.6 it moves
-            // to 75 %.
+            // Finds the smallest preset zoom above the current one: the first larger item is
+            // taken, and a later one only if it is nearer; for example at 0.6 it moves to 75 %.
             double currentZoom = _printPreview.Zoom;
             double currentDelta = currentZoom;
             ComboBoxItem nextZoom = null;
@@ -861,7 +860,7 @@ namespace FLPrinting
 
                 if (itemZoom > currentZoom)
                 {
-                    if (Math.Abs(currentDelta - currentZoom) < 1.0 || itemZoom < currentDelta)
+                    if (nextZoom == null || itemZoom < currentDelta)
                     {
                         nextZoom = item;
                         currentDelta = itemZoom;

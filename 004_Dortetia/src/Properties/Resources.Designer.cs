@@ -1,7 +1,7 @@
 namespace Dortetia.FragenControls.Properties
 {
     /// <summary>
-    /// Access to the texts in Resources.resx.
+    /// Access to the texts and cursors in Resources.resx.
     /// </summary>
     internal class Resources
     {
@@ -24,5 +24,11 @@ namespace Dortetia.FragenControls.Properties
         internal static string Str_Beispiel { get { return ResourceManager.GetString("Str_Beispiel"); } }
 
         internal static string Str_Example { get { return ResourceManager.GetString("Str_Example"); } }
+
+        internal static string STR_Antwort { get { return ResourceManager.GetString("STR_Antwort"); } }
+
+        internal static byte[] HandOffen { get { return (byte[])ResourceManager.GetObject("HandOffen"); } }
+
+        internal static byte[] HandZu { get { return (byte[])ResourceManager.GetObject("HandZu"); } }
     }
 }

@@ -200,7 +200,8 @@ namespace FLPrinting.PrintParts
         /// <summary>
         /// The header is drawn only before the first mini part, and its height is added to that
         /// part's height. Reset must have built miniPrintParts before this is called. Once every
-        /// part is done it returns 0 and reports no more parts.
+        /// part is done it returns 0 and reports no more parts; a question without parts returns
+        /// the height of its header.
         /// </summary>
         protected override float DoPrint(FLPrintContext printContext, bool isPrinting, out bool moreListParts)
         {
@@ -214,7 +215,7 @@ namespace FLPrinting.PrintParts
 
             if (actualMiniPrintParts >= miniPrintParts.Count)
             {
-                return 0;
+                return offsetY;
             }
 
             var height = miniPrintParts[actualMiniPrintParts].Print(printContext, 0, offsetY, isPrinting);

@@ -33,6 +33,14 @@ namespace Dortetia.Common
 		public BildFile Datei { get; private set; }
 
 		/// <summary>
+		/// The picture file exists (printing leaves out pictures without a file).
+		/// </summary>
+		public bool HasPictureFile
+		{
+			get { return Datei != null && System.IO.File.Exists(Datei.FilePath); }
+		}
+
+		/// <summary>
 		/// Column AnhangZusatzInfo, e.g. "A1" for an attachment.
 		/// </summary>
 		public string AnhangInfo { get; private set; }

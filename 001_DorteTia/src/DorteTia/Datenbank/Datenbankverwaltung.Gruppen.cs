@@ -18,7 +18,7 @@ namespace DorteTia.Datenbank
 		/// <summary>
 		/// A copy of a group table (Gruppen, GruppenScheinInfo); an empty table when it is absent.
 		/// </summary>
-		internal DataTable GetGruppenTabelle(string name)
+		public DataTable GetGruppenTabelle(string name)
 		{
 			DataTable tabelle = Tabelle(name);
 			return tabelle == null ? new DataTable(name) : tabelle.Copy();

@@ -1,5 +1,8 @@
+using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Forms;
 using Dortetia;
+using DorteTia.Auswahldefinition;
 
 namespace DorteTia.Datenbank
 {
@@ -11,5 +14,26 @@ namespace DorteTia.Datenbank
         public const int GEHTSO_PROZENT = 65;
         public const int GUT_PROZENT = 90;
         public const int UNBEANTWORTET_PROZENT = 60;
+
+        /// <summary>
+        /// The rating of a topic from the levels of its questions: Unbekannt when it has none or
+        /// UNBEANTWORTET_PROZENT of them or more are unanswered; else Gut when GUT_PROZENT or more
+        /// are known (Gut); GehtSo when GEHTSO_PROZENT or more are known at least partly (Gut or
+        /// GehtSo); else Schlecht.
+        /// </summary>
+        public static eKenntnisstand GetKenntnisstand(ICollection<eKenntnisstand> a_fragen)
+        {
+            // A level is counted by its bit of eKenntnisstandAuswahl, so DREIMAL_RICHTIG counts as Gut.
+            bool Mindestens(int prozent, eKenntnisstandAuswahl auswahl) =>
+                a_fragen.Count(stand => ((eKenntnisstandAuswahl)stand & auswahl) != 0) * 100 >= prozent * a_fragen.Count;
+
+            if (a_fragen.Count == 0 || Mindestens(UNBEANTWORTET_PROZENT, eKenntnisstandAuswahl.Unbekannt))
+                return eKenntnisstand.Unbekannt;
+            if (Mindestens(GUT_PROZENT, eKenntnisstandAuswahl.Gut))
+                return eKenntnisstand.Gut;
+            if (Mindestens(GEHTSO_PROZENT, eKenntnisstandAuswahl.Gut | eKenntnisstandAuswahl.Mittelmaessig))
+                return eKenntnisstand.GehtSo;
+            return eKenntnisstand.Schlecht;
+        }
     }
 }

@@ -46,8 +46,8 @@ public partial class FragenVisualizer : FragenVisualizerBase
 
     protected override void ChangeZindexForFrageAnzeige(object sender, System.Windows.Input.MouseButtonEventArgs e)
     {
-        // Both parts share the same grid cell. Setting 99 over 2 brings the clicked part to the
-        // front.
+        // A zoomed picture reaches over the other row. Setting 99 over 2 brings the clicked part
+        // to the front.
         System.Windows.Controls.Panel.SetZIndex(antwortFlaeche, 2);
         System.Windows.Controls.Panel.SetZIndex(FrageAnzeige, 99);
     }

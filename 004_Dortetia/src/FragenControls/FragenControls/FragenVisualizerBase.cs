@@ -36,6 +36,8 @@ namespace Dortetia.FragenControls.FragenControls
         #region constructors
         public FragenVisualizerBase()
         {
+            DataContextChanged += OnDataContextChanged;
+
             // The mode is read once here and never changes for this instance. In vocabulary mode
             // only vokabelControl is created, and freitextControl and both answer lists stay null,
             // so every method that uses them must check IsVokabelModus first.

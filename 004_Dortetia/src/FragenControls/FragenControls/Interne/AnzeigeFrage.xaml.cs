@@ -96,11 +96,16 @@ namespace Dortetia.FragenControls.FragenControls.Interne
         }
 
         /// <summary>
-        /// Accepts a question or a FragenKatalog, whose current question is shown; any other value,
-        /// null included, throws.
+        /// Accepts a question or a FragenKatalog, whose current question is shown; null (an empty
+        /// exam slot) leaves the display as it is; any other value throws.
         /// </summary>
         private void OnDataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
+            if (e.NewValue == null)
+            {
+                return;
+            }
+
             this.Frage = e.NewValue as IFrageBase;
 
             if (this.Frage == null)
