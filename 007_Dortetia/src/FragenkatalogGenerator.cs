@@ -18,7 +18,7 @@ namespace Dortetia
         {
             StringBuilder str = new StringBuilder();
             // Alle adds no text. Each set flag is listed; for example, Gut and Unbekannt gives
-            // "GutundUnbekannt", since the separators have no spaces.
+            // "Gut und Unbekannt".
             if (def.Kenntnisstand != eKenntnisstandAuswahl.Alle)
             {
                 str.Append(", mit dem Kenntnisstand ");
@@ -26,7 +26,7 @@ namespace Dortetia
                 if ((def.Kenntnisstand & eKenntnisstandAuswahl.Gut) != 0)
                     kenntnisstaende.Add("Gut");
                 if ((def.Kenntnisstand & eKenntnisstandAuswahl.Mittelmaessig) != 0)
-                    kenntnisstaende.Add("Mitelmäßig");
+                    kenntnisstaende.Add("Mittelmäßig");
                 if ((def.Kenntnisstand & eKenntnisstandAuswahl.Ungenuegend) != 0)
                     kenntnisstaende.Add("Ungenügend");
                 if ((def.Kenntnisstand & eKenntnisstandAuswahl.Unbekannt) != 0)
@@ -34,16 +34,16 @@ namespace Dortetia
                 for (int i = 0; i < kenntnisstaende.Count; i++)
                 {
                     if (i == kenntnisstaende.Count - 1 && i != 0)
-                        str.Append("und");
+                        str.Append(" und ");
                     else if (i != 0)
-                        str.Append(",");
+                        str.Append(", ");
                     str.Append(kenntnisstaende[i]);
                 }
             }
             // Zero or a negative value means no filter on last access, and then no text is added.
             if (def.LetzterZugriffVorTagen > 0)
             {
-                str.Append(string.Concat(", die vor mehr als ", def.LetzterZugriffVorTagen.ToString(), " Tagen zuletzt abgefragt wurden, "));
+                str.Append(string.Concat(", die vor mehr als ", def.LetzterZugriffVorTagen.ToString(), " Tagen zuletzt abgefragt wurden"));
             }
             switch (def.Reihenfolge)
             {
@@ -145,7 +145,7 @@ namespace Dortetia
                 for (int i = dt.Rows.Count - 1; i >= 0; i--)
                 {
                     var kenntnis = benutzter.Benutzerdaten.GetFragenInfo((int)dt.Rows[i]["Nr"]).GetKentnisstand();
-                    if ((def.Kenntnisstand & kenntnis) == 0)
+                    if ((def.Kenntnisstand & (eKenntnisstandAuswahl)kenntnis) == 0)
                         dt.Rows.RemoveAt(i);
                 }
             }

@@ -24,9 +24,9 @@ namespace Dortetia.License
         /// </summary>
         internal static bool StartLernsoftwareLicenseProtection()
         {
-            // Only the two known licence types are handled. Any other loaded type aborts startup
-            // with error code 0x000001.
-            if (LiMaTypeInfo.LoadedInstance.Type == LiMaType.None)
+            // Without a licence-type file (Unknown) the key decides, as with KeyBased; only a
+            // USB-bound licence takes the other path.
+            if (LiMaTypeInfo.LoadedInstance.Type != LiMaType.UsbBinded)
             {
                 return StartKeyBasedLicenceProtection();
             }

@@ -118,10 +118,6 @@ namespace Dortetia.Pruefung
                     {
                         summeTeilpruefungPunkte += aktuellePunkteDict[fragenNr];
                     }
-                    else
-                    {
-                        dict[eKenntnisstand.Unbekannt]++;
-                    }
                 }
 
                 //Teilpruefung errechnen
@@ -283,7 +279,7 @@ namespace Dortetia.Pruefung
                     foreach (var frageNr in m_pruefungsDefinition.FragenNr[fbnr])
                     {
                         var kenntnisstand = FragenkatalogGeneratorWiederholung.GetKenntnisstandFromDict(a_stand.KenntnisstandAktuell, frageNr);
-                        if ((a_kenntnisstandAuswahl & kenntnisstand) > 0)
+                        if ((a_kenntnisstandAuswahl & (eKenntnisstandAuswahl)kenntnisstand) > 0)
                         {
                             fragenliste.Add(frageNr);
                         }
@@ -303,6 +299,7 @@ namespace Dortetia.Pruefung
         #region static METHODEN
         private void Execute(Window a_owner, out bool a_isWiederholung, out FragenKatalog a_fragenKatalogWiederholung)
         {
+            ShowStarthinweis();
             WindowPruefung wnd = new WindowPruefung(m_fragenKatalog);
             wnd.Owner = a_owner;
             a_owner.Cursor = System.Windows.Input.Cursors.Arrow;

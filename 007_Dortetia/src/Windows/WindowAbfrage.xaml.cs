@@ -1,26 +1,17 @@
 using System;
 using System.Windows;
-using FLKernel.Controller.abstractClasses;
 using System.ComponentModel;
 using System.Windows.Input;
-using FswInterfaces;
-using FLKernel.Data;
 using System.Windows.Media;
 using System.Windows.Controls;
-using FLCommon;
 using FLTheorie;
 using Dortetia.Controls.Controls;
 using Dortetia.License;
-using Dortetia.GUI;
 using Dortetia.FragenControls.FragenControls;
-using Dortetia.FragenAndControl;
 using Dortetia.Common.Fragen;
 using Dortetia.FragenControls.FragenData;
-using FLDesign;
 using DorteTia.Benutzer;
 using DorteTia.Auswahldefinition;
-using Dortetia.AuswertungsDaten;
-using Dortetia.Schnittstelle;
 
 namespace Dortetia.Windows
 {

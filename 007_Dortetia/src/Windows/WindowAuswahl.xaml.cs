@@ -174,7 +174,7 @@ namespace Dortetia.Windows
                 tiStatistikAbfragen.Visibility = Visibility.Collapsed;
                 tiFragen.Visibility = Visibility.Collapsed;
             }
-            BildInfoLoader.HasLicenseKartenRight = LicenseRightsManager.IsAllowed(LicenseRights.LizenzKarten);
+            BildInfoLoader.HasLicenseKartenRight = LicenseRightsManager.IsAllowed(LicenseRights.KartenAufgaben);
             if (!LicenseRightsManager.IsAllowed(LicenseRights.Statistik))
             {
                 tiStatistik.Visibility = Visibility.Collapsed;
@@ -313,9 +313,8 @@ namespace Dortetia.Windows
                 if (windowAudio.SelectNotExportedRequested)
                 {
                     auswahlControl.SetFragenSelectionByNumbers(windowAudio.NotExportedAufgabenNummern);
-                    // Index 0 is the first item of tcTabs. That is tiExtras unless OnLoaded moved
-                    // it to another position.
-                    tcTabs.SelectedIndex = 0;
+                    // The selection is shown on the Fragen tab, wherever OnLoaded moved tiExtras.
+                    tcTabs.SelectedItem = tiFragen;
                 }
             }
         }
@@ -427,6 +426,7 @@ namespace Dortetia.Windows
             lock (_calcFragendefLock)
             {
                 textCreateFragenauswahl.Text = "Ihre Fragenauswahl wird erstellt...";
+                progressbarCreateFragenauswahl.Visibility = Visibility.Visible;
                 _calcFragenDefList.Insert(0, definition);
                 _calcEvent.Set();
                 CheckButtonEnabled();

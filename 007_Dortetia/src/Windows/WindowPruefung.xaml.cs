@@ -55,7 +55,7 @@ namespace Dortetia.Windows
             }
             set
             {
-                if (value < MaxQuestionPerPage - 1 || value >= 0)
+                if (value < PagesCount)
                 {
                     _currentPage = value;
                     LoadQuestionSet(value);
@@ -332,7 +332,7 @@ namespace Dortetia.Windows
 
             // Remaining time. Example: 30 minutes with 12:30 elapsed shows "17:30".
             var diffClock = (span - diffSoFar);
-            string zeit = string.Format("{0}:{1}", diffClock.Minutes.ToString("D2"), diffClock.Seconds.ToString("D2"));
+            string zeit = string.Format("{0}:{1}", ((int)diffClock.TotalMinutes).ToString("D2"), diffClock.Seconds.ToString("D2"));
             tbProgressText.Text = zeit;
 
             // StopTime disables the timer first, so later ticks do not show the message or start

@@ -42,8 +42,8 @@ namespace Shared.Lizenz
                 Modus = modus;
 
                 // Prefills from existing licence data. Any read error is swallowed so the dialog
-                // still opens with empty fields.
-                if (LiMaTypeInfo.LoadedInstance.Type == LiMaType.KeyBased)
+                // still opens with empty fields. Without a licence-type file the key is used.
+                if (LiMaTypeInfo.LoadedInstance.Type != LiMaType.UsbBinded)
                 {
                     try
                     {
@@ -176,7 +176,7 @@ namespace Shared.Lizenz
 
         private void btnOK_Click(object sender, EventArgs e)
         {
-            if (LiMaTypeInfo.LoadedInstance.Type == LiMaType.KeyBased)
+            if (LiMaTypeInfo.LoadedInstance.Type != LiMaType.UsbBinded)
             {
                 StartKeyBasedLicencing();
             }
@@ -195,7 +195,7 @@ namespace Shared.Lizenz
         {
             // Runs on every close, including Cancel, the title-bar button and the empty-key close.
             // During initial licensing, any close without an OK result ends the program.
-            if (DialogResult != DialogResult.OK && Modus == LicensingModus.Initial)
+            if (DialogResult != DialogResult.OK && Modus == LicensingModus.Protection)
             {
                 LiMa.TerminateApplication();
             }
