@@ -74,7 +74,7 @@ namespace Dortetia.Tests.Fragen
             {
                 var fragen = Beispielfragen(profil);
                 var katalog = new FragenKatalog("Abfrage", string.Empty, new ObservableCollection<IFrageBase>(fragen),
-                    new Fragendefinition { AuswahlModus = eAuswahlModus.Themengebiete, Auswahl = new[] { 1 } });
+                    new Fragendefinition { AuswahlModus = eAuswahlModus.Themengebiete, Auswahl = new[] { 1 }, Kenntnisstand = eKenntnisstandAuswahl.Ungenuegend, LetzterZugriffVorTagen = 5 });
                 var meldungen = new List<string>();
                 katalog.PropertyChanged += (sender, e) => meldungen.Add(e.PropertyName);
 
@@ -105,7 +105,11 @@ namespace Dortetia.Tests.Fragen
 
                 var stand = katalog.AuswertungsStand;
                 Assert.Equal(1, stand.PunkteAktuell.Values.Sum());
+                // A repeat picks from the questions asked, without the filters that chose them.
                 Assert.Equal(new[] { 101, 102, 103 }, stand.Fragendefinition.Auswahl);
+                Assert.Equal(eAuswahlModus.FragenNr, stand.Fragendefinition.AuswahlModus);
+                Assert.Equal(eKenntnisstandAuswahl.Alle, stand.Fragendefinition.Kenntnisstand);
+                Assert.Equal(0, stand.Fragendefinition.LetzterZugriffVorTagen);
                 var statistik = katalog.StatistikAktuell.ToDictionary(balken => balken.Key, balken => balken.Value);
                 Assert.Equal(new[] { 0, 1, 1, 1 }, new[] { "Gut", "Geht so", "Schlecht", "Unbekannt" }.Select(name => statistik[name]));
             });

@@ -25,10 +25,12 @@ namespace Dortetia.Common.Fragen
 			UnterTitel = unterTitel;
 			AlleFragen = fragen;
 			// The evaluation keeps the numbers of the questions asked, so a repeat can pick from
-			// them whatever the selection was made by.
+			// them whatever the selection was made by; the filters that chose them are done.
 			var standDefinition = def.Clone();
 			standDefinition.AuswahlModus = eAuswahlModus.FragenNr;
 			standDefinition.Auswahl = fragen.Select(frage => frage.Nummer).ToArray();
+			standDefinition.Kenntnisstand = eKenntnisstandAuswahl.Alle;
+			standDefinition.LetzterZugriffVorTagen = 0;
 			AuswertungsStand = new AuswertungsStand(standDefinition);
 			_aktuelleFrage = fragen.FirstOrDefault();
 		}
