@@ -88,14 +88,14 @@ namespace FLPrinting.PrintParts
         }
 
         /// <summary>
-        /// True with a single answer too. MiniPartAntwort counts more than one answer as multiple
-        /// choice, so a single answer is printed as a solution text there.
+        /// More than one answer, as MiniPartAntwort counts it; a single answer (the model answer of
+        /// a free text question) is printed as a solution text there.
         /// </summary>
         internal bool IsMPC
         {
             get 
             {
-                return m_antwortListe.Count >= 1;
+                return m_antwortListe.Count > 1;
             }
         }
 

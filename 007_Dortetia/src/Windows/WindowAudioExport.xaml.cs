@@ -76,8 +76,10 @@ namespace Dortetia.Windows
                 {
                     frage.SprachAusgabe.SpeichereFrageUndAntwort(wave);
                     wave.Position = 0;
+                    // The MP3 encoder of Windows takes 32, 44.1 or 48 kHz; voices speak at 16 or 22.05 kHz.
                     using (var reader = new WaveFileReader(wave))
-                        MediaFoundationEncoder.EncodeToMp3(reader, Path.Combine(_ordner, frage.Nummer + ".mp3"));
+                    using (var resampler = new MediaFoundationResampler(reader, new WaveFormat(44100, 16, reader.WaveFormat.Channels)))
+                        MediaFoundationEncoder.EncodeToMp3(resampler, Path.Combine(_ordner, frage.Nummer + ".mp3"));
                 }
                 return true;
             }

@@ -26,10 +26,18 @@ namespace DorteTia.Benutzer
 
 		#region Methods
 
+		/// <summary>
+		/// Storing null removes the key, which reads the same and cannot be serialised.
+		/// </summary>
 		public void SaveDaten(string key, object value)
 		{
 			lock (_daten)
-				_daten[key] = value;
+			{
+				if (value == null)
+					_daten.Remove(key);
+				else
+					_daten[key] = value;
+			}
 		}
 
 		/// <summary>

@@ -66,9 +66,11 @@ namespace DorteTia.Benutzer
 		{
 			try
 			{
+				// Serialised first, so a value that fails leaves the file as it was.
+				Dictionary<string, byte[]> daten = Benutzerdaten.Schreiben();
 				Directory.CreateDirectory(Path.GetDirectoryName(_datei));
 				using (FileStream stream = File.Create(_datei))
-					new BinaryFormatter().Serialize(stream, Benutzerdaten.Schreiben());
+					new BinaryFormatter().Serialize(stream, daten);
 			}
 			catch (Exception)
 			{

@@ -63,7 +63,8 @@ namespace Dortetia.Common
 					BitmapImage bild = new BitmapImage();
 					bild.BeginInit();
 					bild.CacheOption = BitmapCacheOption.OnLoad;
-					bild.UriSource = new Uri(Datei.FilePath);
+					// A missing file shows the design's dummy picture, as BildInfos does without pictures.
+					bild.UriSource = HasPictureFile ? new Uri(Datei.FilePath) : new Uri("pack://application:,,,/FLDesign;component/CentralDesign/Images/DummyBild.png");
 					bild.EndInit();
 					bild.Freeze();
 					_bild = bild;

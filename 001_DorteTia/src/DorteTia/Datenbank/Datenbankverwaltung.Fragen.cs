@@ -1,12 +1,15 @@
 using Dortetia;
+using Dortetia.Common.Auswertung;
 using Dortetia.Common.Helper;
 using Dortetia.FragenControls.Auswahl;
 using DorteTia.Auswahldefinition;
+using DorteTia.Benutzer;
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Windows.Media.Imaging;
 
 namespace DorteTia.Datenbank
 {
@@ -96,11 +99,24 @@ namespace DorteTia.Datenbank
 			{
 				int id = thema.GetDataAsInt("ID");
 				string name = thema.GetDataAsString("Name");
-				List<ThemaViewModel> teile = VirtuelleTeile(FragenNrDesThemas(id)).Select((nummern, i) => new ThemaViewModel(VirtualThemenHelper.GetVirtualId(id, i + 1),
-					name + " " + (i + 1), string.Format("Fragen {0} bis {1}", nummern.First(), nummern.Last()), new ThemaViewModel[0])).ToList();
-				themen.Add(new ThemaViewModel(id, name, thema.GetDataAsString("Kurzbeschreibung"), teile));
+				List<ThemaViewModel> teile = VirtuelleTeile(FragenNrDesThemas(id)).Select((nummern, i) => MitKenntnisstand(new ThemaViewModel(VirtualThemenHelper.GetVirtualId(id, i + 1),
+					name + " " + (i + 1), string.Format("Fragen {0} bis {1}", nummern.First(), nummern.Last()), new ThemaViewModel[0]))).ToList();
+				themen.Add(MitKenntnisstand(new ThemaViewModel(id, name, thema.GetDataAsString("Kurzbeschreibung"), teile)));
 			}
 			return new ThemaContainerModel(themen);
+		}
+
+		/// <summary>
+		/// The user's knowledge of the topic, rated by ThemenStatistikManager, as image and tooltip.
+		/// </summary>
+		ThemaViewModel MitKenntnisstand(ThemaViewModel thema)
+		{
+			List<eKenntnisstand> stufen = FragenNrDesThemas(thema.Id).Select(nr => Benutzerverwaltung.Instance.Benutzerdaten.GetFragenInfo(nr).GetKentnisstand()).ToList();
+			eKenntnisstand stand = ThemenStatistikManager.GetKenntnisstand(stufen);
+			string bild = stand == eKenntnisstand.Gut ? "SmileyOK" : stand == eKenntnisstand.GehtSo ? "SmileyGehtSo" : stand == eKenntnisstand.Schlecht ? "SmileyFalsch" : "IconUnbearbeitet";
+			thema.KenntnisImage = new BitmapImage(new Uri("pack://application:,,,/FLDesign;component/CentralDesign/Images/" + bild + ".png"));
+			thema.KenntnisToolTip = "Kenntnisstand: " + stand.AsString();
+			return thema;
 		}
 
 		/// <summary>

@@ -32,17 +32,28 @@ namespace Dortetia.FragenControls.Auswahl
             set { cbRichtung.Visibility = value ? Visibility.Visible : Visibility.Collapsed; }
         }
 
+        /// <summary>
+        /// Called again after each run with fresh data; the selection made so far is kept and counted again.
+        /// </summary>
         public void SetData(ThemaContainerModel themen, Dictionary<int, string[]> pruefungen, int minFragenNr, int maxFragenNr)
         {
             if (_themen != null)
+            {
                 _themen.SelectionChanged -= Auswahl_Changed;
+                themen.AusgewaehlteThemenIds = _themen.AusgewaehlteThemenIds;
+            }
             _themen = themen;
             _themen.SelectionChanged += Auswahl_Changed;
             tvThemen.ItemsSource = themen.Themen;
-            _pruefungen = pruefungen.Select(p => new PruefungsEintrag { Id = p.Key, Name = p.Value[0] }).ToList();
+            int[] angekreuzt = _pruefungen.Where(p => p.IsChecked).Select(p => p.Id).ToArray();
+            _pruefungen = pruefungen.Select(p => new PruefungsEintrag { Id = p.Key, Name = p.Value[0], IsChecked = angekreuzt.Contains(p.Key) }).ToList();
             lbPruefungen.ItemsSource = _pruefungen;
-            txtVon.Text = minFragenNr.ToString();
-            txtBis.Text = maxFragenNr.ToString();
+            if (txtVon.Text.Length == 0)
+            {
+                txtVon.Text = minFragenNr.ToString();
+                txtBis.Text = maxFragenNr.ToString();
+            }
+            Auswahl_Changed(this, EventArgs.Empty);
         }
 
         /// <summary>

@@ -53,7 +53,7 @@ namespace Dortetia.FragenControls.Auswahl
 
 		public BitmapImage KenntnisImage { get { return _kenntnisImage; } set { _kenntnisImage = value; OnPropertyChanged("KenntnisImage"); } }
 
-		public string KenntnisToolTip { get { return _kenntnisTooltip; } private set { _kenntnisTooltip = value; OnPropertyChanged("KenntnisToolTip"); } }
+		public string KenntnisToolTip { get { return _kenntnisTooltip; } internal set { _kenntnisTooltip = value; OnPropertyChanged("KenntnisToolTip"); } }
 
 		public int Id { get { return _id; } private set { _id = value; OnPropertyChanged("Id"); } }
 
