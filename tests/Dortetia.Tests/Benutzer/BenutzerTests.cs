@@ -38,6 +38,8 @@ namespace Dortetia.Tests.Benutzer
                 daten.SaveDaten("FirstWelcomeWindowShow", (bool?)false);
                 daten.SaveDaten("FLPrinting_Font", new Font(FontFamily.GenericSansSerif, 11f));
                 daten.GetFragenInfo(101).SetKenntnisstand(eKenntnisstand.Misserfolg);
+                // A value never chosen is stored as null; it must not stop the saving.
+                daten.SaveDaten("FLPrinting_PrinterSettings", null);
                 Benutzerverwaltung.Instance.Speichern(true);
 
                 Benutzerverwaltung.Init(name).Laden(true);
@@ -48,6 +50,7 @@ namespace Dortetia.Tests.Benutzer
                 Assert.Equal(eKenntnisstand.Schlecht, daten.GetFragenInfo(101).LetzterKenntnisstand);
                 Assert.Equal(eKenntnisstand.Unbekannt, daten.GetFragenInfo(102).GetKentnisstand());
                 Assert.Throws<KeyNotFoundException>(() => daten.GetDaten<Font>("FLPrinting_PageSettings"));
+                Assert.Throws<KeyNotFoundException>(() => daten.GetDaten<Font>("FLPrinting_PrinterSettings"));
             });
         }
 
