@@ -5,5 +5,5 @@ internal static class TextSeparators
 	/// <summary>
 	/// Holds the two separator characters, semicolon and colon.
 	/// </summary>
-	private const string Separators = ";:";
+	internal const string Separators = ";:";
 }

@@ -20,8 +20,7 @@ namespace DorteTia.Datenbank
 		/// </summary>
 		public DataTable GetGruppenTabelle(string name)
 		{
-			DataTable tabelle = Tabelle(name);
-			return tabelle == null ? new DataTable(name) : tabelle.Copy();
+			return Kopie(name, zeile => true);
 		}
 
 		#endregion

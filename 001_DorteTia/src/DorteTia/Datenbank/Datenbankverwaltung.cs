@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
+using System.Linq;
 
 namespace DorteTia.Datenbank
 {
@@ -157,8 +158,7 @@ namespace DorteTia.Datenbank
 		/// </summary>
 		DataRow EinzigeZeile(string name)
 		{
-			DataTable tabelle = Tabelle(name);
-			return tabelle == null || tabelle.Rows.Count == 0 ? null : tabelle.Rows[0];
+			return Zeilen(name).FirstOrDefault();
 		}
 
 		#endregion

@@ -34,7 +34,7 @@ namespace Dortetia.Database.Database
 		}
 
 		/// <summary>
-		/// The pictures whose Bild.ID values the question's column lists, separated by ';' or ':',
+		/// The pictures whose Bild.ID values the question's column lists, separated by TextSeparators,
 		/// in that order; never null.
 		/// </summary>
 		private static List<BildInfo> GetBilder(int fragenNr, string spalte)
@@ -42,7 +42,7 @@ namespace Dortetia.Database.Database
 			Datenbankverwaltung datenbank = Datenbankverwaltung.GetInstance();
 			DataRow frage = datenbank.Zeilen("Frage").FirstOrDefault(zeile => zeile.GetDataAsInt("Nr") == fragenNr);
 			List<BildInfo> bilder = new List<BildInfo>();
-			foreach (string id in (frage.GetDataAsString(spalte) ?? string.Empty).Split(new[] { ';', ':' }, StringSplitOptions.RemoveEmptyEntries))
+			foreach (string id in (frage.GetDataAsString(spalte) ?? string.Empty).Split(TextSeparators.Separators.ToCharArray(), StringSplitOptions.RemoveEmptyEntries))
 			{
 				DataRow bild = datenbank.Zeilen("Bild").FirstOrDefault(zeile => zeile.GetDataAsString("ID") == id.Trim());
 				if (bild == null)
