@@ -2,7 +2,6 @@ using System.Collections.ObjectModel;
 using System.Data;
 using System.Windows.Controls;
 using Dortetia.Common.Helper;
-using DorteTia.Benutzer;
 using DorteTia.Datenbank;
 
 namespace Dortetia.FragenControls.Gruppen
@@ -13,13 +12,11 @@ namespace Dortetia.FragenControls.Gruppen
     public partial class GruppenAuswahlControl : UserControl
     {
         private const int ALLE_FRAGEN_ID = 0;
-        private const string KEY_GRUPPE = "GruppenAuswahl_SelectedGruppe";
 
         public GruppenAuswahlControl()
         {
             InitializeComponent();
             Init();
-            Load();
             lvGruppen.Focus();
         }
 
@@ -80,19 +77,17 @@ namespace Dortetia.FragenControls.Gruppen
         }
 
         /// <summary>
-        /// Selects the group kept in the user data (none kept: all questions).
+        /// Dummy ... es gibt keine Einstellungen
         /// </summary>
         public void Load()
         {
-            SelectedGruppe = Benutzerverwaltung.Instance.Benutzerdaten.GetDaten<int>(KEY_GRUPPE, ALLE_FRAGEN_ID);
         }
 
         /// <summary>
-        /// Keeps the chosen group in the user data.
+        /// Dummy ... es gibt keine Einstellungen
         /// </summary>
         public void Save()
         {
-            Benutzerverwaltung.Instance.Benutzerdaten.SaveDaten(KEY_GRUPPE, SelectedGruppe);
         }
 
     }

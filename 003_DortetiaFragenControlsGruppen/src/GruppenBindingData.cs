@@ -85,9 +85,9 @@ namespace Dortetia.FragenControls.Gruppen
 		{
 			List<GruppenScheinInfo> availableScheine = Gruppenverwaltung.Instance.GetVoraussetzungsScheine(a_selZielScheine.ToArray());
 
-			// Question 2 is offered only when more than one prerequisite certificate applies.
+			// Question 2 is offered when a group for the chosen targets needs a certificate.
 			// Otherwise the question 3 list is left as it was.
-			this.Frage2Enabled = availableScheine.Count > 1;
+			this.Frage2Enabled = availableScheine.Count > 0;
 
 			if (this.Frage2Enabled)
 			{

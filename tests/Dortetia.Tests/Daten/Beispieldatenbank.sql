@@ -41,7 +41,7 @@ INSERT INTO GruppenScheinInfo VALUES ('B1', 'Zertifikat B1');
 CREATE TABLE Gruppen (GruppenID INT PRIMARY KEY, Name NVARCHAR(100), Beschreibung NTEXT, ZielSchein NTEXT, VorhandeneScheine NTEXT, IsMessageGruppe BIT, IsPreferedMessageGruppe BIT, Prioritaet INT);
 INSERT INTO Gruppen VALUES (1, 'Einstieg', 'Kurs A1', 'A1', '', 0, 0, 1);
 INSERT INTO Gruppen VALUES (2, 'Aufbau', 'Kurs A2 ohne Vorkenntnisse', 'A2', '', 0, 0, 1);
-INSERT INTO Gruppen VALUES (3, 'Aufbau verkuerzt', 'Kurs A2 mit Zertifikat A1', 'A2', 'A1', 0, 0, 2);
+INSERT INTO Gruppen VALUES (3, 'Aufbau verkuerzt', 'Kurs A2 mit Zertifikat A1', 'A2', 'A1', 0, 0, 1);
 INSERT INTO Gruppen VALUES (4, 'Hinweis', 'Fuer B1 wenden Sie sich bitte an die Schule.', 'B1', '', 1, 0, 1);
 -- Gruppen-Assistent: B1 hat zwei Voraussetzungsscheine (eine Zeile je Schein), so dass Frage 2 gestellt wird.
 INSERT INTO Gruppen VALUES (5, 'Fortgeschritten', 'Kurs B1 mit Zertifikat A1 und A2', 'B1', 'A1

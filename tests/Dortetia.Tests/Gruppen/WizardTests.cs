@@ -79,11 +79,28 @@ namespace Dortetia.Tests.Gruppen
                 Assert.False(daten.IsFinish(out meldung));
                 Assert.Equal("Fuer B1 wenden Sie sich bitte an die Schule.", meldung);
                 Assert.Empty(Gruppenverwaltung.Instance.GetGruppenSettings().ScheinZiel);
+            });
+        }
 
-                // A2 has a single prerequisite: question 2 is not asked.
+        [Fact]
+        public void Assistent_EinVoraussetzungsschein_FragtNachDemSchein()
+        {
+            BenutzerTests.NeuesProfil(profil =>
+            {
+                GruppenBindingData daten = Oeffnen(profil);
+                string meldung;
+
+                // A2 has a single prerequisite: question 2 is asked, and the group found depends on it.
                 Ankreuzen(daten.Frage1ItemList, "A2");
                 daten.Refresh();
-                Assert.False(daten.Frage2Enabled);
+                Assert.True(daten.Frage2Enabled);
+                Assert.Equal(new[] { "A1" }, daten.Frage3ItemList.Select(s => s.ID));
+                Ankreuzen(daten.Frage3ItemList, "A1");
+                Assert.True(daten.IsFinish(out meldung));
+                Assert.Equal("Kurs A2 ohne Vorkenntnisse", meldung);
+                daten.Frage2AntwortIstScheinVorhanden = true;
+                Assert.True(daten.IsFinish(out meldung));
+                Assert.Equal("Kurs A2 mit Zertifikat A1", meldung);
             });
         }
     }

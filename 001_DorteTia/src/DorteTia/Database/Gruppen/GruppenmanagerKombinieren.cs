@@ -10,7 +10,7 @@ namespace Dortetia.Database.Gruppen
 	/// eGruppenModus.Kombinieren: the chosen target certificates together give one group. A group
 	/// matches when its ZielSchein list equals the chosen targets and the user holds all of its
 	/// VorhandeneScheine; of several matches a preferred message group wins, then the highest
-	/// Prioritaet.
+	/// Prioritaet, then the group that needs the most held certificates.
 	/// </summary>
 	public class GruppenmanagerKombinieren : GruppenmanagerBase
 	{
@@ -22,7 +22,7 @@ namespace Dortetia.Database.Gruppen
 		public override bool TryGetGruppe(string[] ziel, string[] vorhandeneScheine, out SelectedGroupInfo gruppenRow)
 		{
 			DataRow row = GruppenMitZiel(ziel).Where(r => Scheine(r, "VorhandeneScheine").IsSubsetOf(vorhandeneScheine))
-				.OrderByDescending(r => r.GetDataAsBool("IsPreferedMessageGruppe")).ThenByDescending(r => r.GetDataAsInt("Prioritaet")).FirstOrDefault();
+				.OrderByDescending(r => r.GetDataAsBool("IsPreferedMessageGruppe")).ThenByDescending(r => r.GetDataAsInt("Prioritaet")).ThenByDescending(r => Scheine(r, "VorhandeneScheine").Count).FirstOrDefault();
 			gruppenRow = row == null ? null : new SelectedGroupInfo { Id = row.GetDataAsInt("GruppenID"), Beschreibung = row.GetDataAsString("Beschreibung"), IsMessageGruppe = row.GetDataAsBool("IsMessageGruppe") };
 			return row != null;
 		}
