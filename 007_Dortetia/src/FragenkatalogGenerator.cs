@@ -222,6 +222,13 @@ namespace Dortetia
             try
             {
                 var itemsSource = FragenkatalogGenerator.CreateKatalogWithReihenfolge(datatable, def, mode);
+                // "zufällig" gives each vocabulary one of the two directions.
+                if (def.AbfrageRichtung == eAbfrageRichtung.RandomPerVocabel)
+                {
+                    Random zufallsRichtung = new Random();
+                    foreach (var vokabel in itemsSource.OfType<Dortetia.FragenControls.FragenData.FrageVokabel>())
+                        vokabel.ChangeRichtung(zufallsRichtung.Next(2) == 0 ? eAbfrageRichtung.GermanEnglish : eAbfrageRichtung.NACH);
+                }
                 var katalog = new FragenKatalog(titel, string.Empty, itemsSource, def);
                 return katalog;
             }

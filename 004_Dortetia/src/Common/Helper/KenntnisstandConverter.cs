@@ -3,6 +3,7 @@ using System.Globalization;
 using System.Windows.Data;
 using Dortetia.Common.Auswertung;
 using DorteTia.Auswahldefinition;
+using DorteTia.Benutzer;
 
 namespace Dortetia.Common.Helper
 {
@@ -13,6 +14,10 @@ namespace Dortetia.Common.Helper
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
+            // The Status columns pass the FragenInfo: they show GetKentnisstand(), the level the
+            // filters and the Status sort use.
+            if (value is FragenInfo info)
+                value = info.GetKentnisstand();
             // DREIMAL_RICHTIG is the value of a question not graded yet: it shows nothing.
             return value is eKenntnisstand stand && stand != eKenntnisstand.DREIMAL_RICHTIG ? stand.AsString() : null;
         }
