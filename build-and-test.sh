@@ -14,8 +14,9 @@ if [ -n "$FEHLT" ]; then
 fi
 
 # Drucken unter Mono braucht eine Druckerwarteschlange (ohne "pdf"/"xps" im Namen, sonst gilt sie als Dokumentdrucker).
-pgrep -x cupsd >/dev/null || { cupsd; sleep 1; }
-lpstat -p Drucker >/dev/null 2>&1 || lpadmin -p Drucker -E -v cups-pdf:/ -P /usr/share/ppd/cups-pdf/CUPS-PDF_opt.ppd 2>/dev/null
+pgrep -x cupsd >/dev/null || cupsd
+for i in $(seq 30); do LC_ALL=C lpstat -r | grep -q "is running" && break; sleep 1; done
+lpstat -p Drucker >/dev/null 2>&1 || lpadmin -p Drucker -E -v cups-pdf:/ -P /usr/share/ppd/cups-pdf/CUPS-PDF_opt.ppd
 lpoptions -d Drucker >/dev/null
 
 dotnet build Dortetia.slnx -c Release -nologo -v q

@@ -23,8 +23,10 @@ namespace Dortetia.Tests.Benutzer
             }
             finally
             {
-                foreach (string datei in Directory.GetFiles(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "CallaRo"), "*" + id + "*"))
-                    File.Delete(datei);
+                string ordner = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "CallaRo");
+                if (Directory.Exists(ordner))
+                    foreach (string datei in Directory.GetFiles(ordner, "*" + id + "*"))
+                        File.Delete(datei);
             }
         }
 
