@@ -76,10 +76,11 @@ namespace Dortetia.FragenControls.Gruppen
 			{
 				this.m_Frage2AntwortIstScheinVorhanden = value;
 				NotifyPropertyChanged("Frage2AntwortIstScheinVorhanden");
+				NotifyPropertyChanged("Frage3Enabled");
 			}
 		}
 
-		public bool Frage3Enabled { get { return this.m_Frage2AntwortIstScheinVorhanden.Value; } }
+		public bool Frage3Enabled { get { return this.m_Frage2AntwortIstScheinVorhanden == true; } }
 
 		private void BuildFrage3ItemList(HashSet<string> a_selZielScheine, HashSet<string> a_selVorausScheine)
 		{

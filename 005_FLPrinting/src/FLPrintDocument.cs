@@ -455,6 +455,8 @@ namespace FLPrinting
 
     private void FLPrintDocument_EndPrint(object a_sender, PrintEventArgs a_e)
     {
+      // Card pages overwrite the selection per side; the next run starts from the caller's again.
+      this.PrintContext.Selection = m_originalPrintPartSelection;
     }
     #endregion // Events
 

@@ -1031,13 +1031,9 @@ namespace FLPrinting
                 var sourceTextbox = sender as TextBox;
                 if (sourceTextbox != null)
                 {
-                    // Replaces the whole text with the digits of the typed input and marks the
-                    // event handled, so each keystroke overwrites the box rather than appending;
-                    // typing "1" then "2" leaves "2".
-                    sourceTextbox.Text = e.Text.Where(char.IsDigit).Aggregate(string.Empty, (current, c) => current + c);
                     // Handling the event suppresses the normal insertion, so non-digit characters
-                    // never reach the text box.
-                    e.Handled = true;
+                    // never reach the text box; digits are inserted as typed.
+                    e.Handled = !e.Text.All(char.IsDigit);
                 }
 
             }

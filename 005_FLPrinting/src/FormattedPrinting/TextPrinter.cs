@@ -57,6 +57,9 @@ namespace FLPrinting.FormattedPrinting
                 {   
                     endPosition = MeasureNextText(rectangle.Width, startPosition, true, out endOfText);
                 }
+                // Not even one character fits: it takes the line anyway, so the pointer still moves.
+                if (endPosition.Equals(startPosition))
+                    endPosition = GetNextBreakPosition(startPosition, true, out endOfText);
 
                 size = DrawNextTextLine(curRect, startPosition, endPosition);
                 curRect.Y += size.Height;
@@ -65,9 +68,9 @@ namespace FLPrinting.FormattedPrinting
                 nextStartPosition = endPosition;
 
                 // Empty text ends after one pass; otherwise the text ends once the pointer reaches
-                // the last character of the last part.
+                // the end of the last part.
                 endOfText = (_formattedText.Count == 0 || (nextStartPosition.PartNr >= _formattedText.Count - 1 &&
-                            !(nextStartPosition.Position < _formattedText.Parts[nextStartPosition.PartNr].Text.Length - 1)));
+                            !(nextStartPosition.Position < _formattedText.Parts[nextStartPosition.PartNr].Text.Length)));
 
                 startPosition = nextStartPosition;
             } while (!endOfText);
@@ -191,6 +194,7 @@ namespace FLPrinting.FormattedPrinting
                     break;
             }
 
+            format.Dispose();
             return size;
         }
         
@@ -223,15 +227,15 @@ namespace FLPrinting.FormattedPrinting
                     partNr++;
                     if (partNr >= _formattedText.Count)
                     {
-                        // Past the last part the pointer is clamped to the final character and the
-                        // end is flagged.
+                        // Past the last part the pointer is clamped to just behind the final
+                        // character and the end is flagged.
                         partNr = _formattedText.Count - 1;
-                        position = _formattedText.Parts[_formattedText.Count - 1].Text.Length - 1;
+                        position = _formattedText.Parts[_formattedText.Count - 1].Text.Length;
                         endOfText = true;
                     }
                 }
 
-                if (!breakOk)
+                if (!breakOk && !endOfText)
                 {
                     char c = _formattedText.Parts[partNr].Text[position];
                     if (Separator.Contains(c)) // an dieser Stelle ist ein Zeilenumbruch möglich
@@ -323,9 +327,9 @@ namespace FLPrinting.FormattedPrinting
                         }
                         else
                         {
-                            // Inside one part both ends are included, so positions 2 to 5 give 4
-                            // characters.
-                            text = part.Text.Substring(startPosition.Position, endPosition.Position - startPosition.Position + 1);
+                            // Inside one part the end position is left out too, so positions 2 to 5
+                            // give 3 characters.
+                            text = part.Text.Substring(startPosition.Position, endPosition.Position - startPosition.Position);
                         }
                     }
                     else if (i == endPosition.PartNr)

@@ -164,7 +164,7 @@ namespace FLPrinting.PrintParts
             {
                 if (antwort.BildAntwort != null)
                 {
-                    antwort.OrderSymbol = String.Format("{0})", "abcdefghijklmnopqrstuvxyz"[abcIndex]);
+                    antwort.OrderSymbol = String.Format("{0})", "abcdefghijklmnopqrstuvwxyz"[abcIndex]);
                     antwort.Antwort = antwort.OrderSymbol + " " + antwort.Antwort;
                 }
                 abcIndex++;

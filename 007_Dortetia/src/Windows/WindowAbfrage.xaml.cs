@@ -99,9 +99,9 @@ namespace Dortetia.Windows
             this.expStatus.ChangeExpanding(Properties.Settings.Default.WinAbfrage_ExpStatusIsExpanded);
             this.expTime.ChangeExpanding(Properties.Settings.Default.WinAbfrage_ExpTimeIsExpanded);
 
-            // QUESTION is passed as the last mode, so a question that is already resolved reads
-            // the question first, as on a fresh display.
-            this.AutoPlayAudio(eFragenControlMode.QUESTION);
+            // SHOW_CORRECTION is passed as the last mode, so a question that is already resolved
+            // reads the question first, as on a fresh display.
+            this.AutoPlayAudio(eFragenControlMode.SHOW_CORRECTION);
 
             if (Katalog.AktuelleFrage.CurrentControlMode == eFragenControlMode.QUESTION)
             {

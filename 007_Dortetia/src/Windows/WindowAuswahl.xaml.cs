@@ -494,8 +494,15 @@ namespace Dortetia.Windows
                 finally
                 {
                     // Runs after every pass, including the pass that reported a result and one
-                    // that found nothing to do.
-                    _calcIsWorking = false;
+                    // that found nothing to do. A newer definition keeps the flag set, so the
+                    // outdated result is still discarded.
+                    lock (_calcFragendefLock)
+                    {
+                        if (_calcFragenDefList.Count == 0)
+                        {
+                            _calcIsWorking = false;
+                        }
+                    }
                 }
             }
         }

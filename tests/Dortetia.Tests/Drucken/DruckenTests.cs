@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Data;
@@ -5,12 +6,14 @@ using System.Drawing;
 using System.Drawing.Printing;
 using System.Linq;
 using System.Reflection;
+using System.Threading.Tasks;
 using Dortetia.Common.Fragen;
 using Dortetia.Common.Helper;
 using Dortetia.FragenControls.FragenData;
 using DorteTia.Auswahldefinition;
 using DorteTia.Datenbank;
 using FLPrinting;
+using FLPrinting.FormattedPrinting;
 using FLPrinting.PrintParts;
 using Xunit;
 
@@ -81,6 +84,8 @@ namespace Dortetia.Tests.Drucken
                 var vorschau = new PreviewPrintController();
                 dokument.PrintController = vorschau;
                 dokument.Print();
+                // The card sides change the selection only while they print.
+                Assert.Equal(auswahl, kontext.Selection);
                 return vorschau.GetPreviewPageInfo().Length;
             }
         }
@@ -173,6 +178,31 @@ namespace Dortetia.Tests.Drucken
             // Vocabulary: the English word with its example asked, the German word as solution.
             var vokabel = teile.OfType<PrintPartVokabel>().Single();
             Assert.True(Hoehe(vokabel, Karteikarten) > Hoehe(vokabel, rueckseite));
+        }
+
+        [Fact]
+        public async Task Text_BrichtUmOhneZeichenZuVerlierenOderZuDoppeln()
+        {
+            using (var bild = new Bitmap(200, 200))
+            using (var g = Graphics.FromImage(bild))
+            using (var schrift = new Font(FontFamily.GenericSansSerif, 12))
+            {
+                Func<string, int, float> hoehe = (text, breite) =>
+                    FormattedTextPrinter.DrawFormattedString(g, text, schrift, Brushes.Black, new Rectangle(0, 0, breite, 1000), false);
+                Func<string, float> messen = text =>
+                    g.MeasureString(text, schrift, new SizeF(float.MaxValue, float.MaxValue), StringFormat.GenericDefault).Width;
+                // Five "a" fit in a line, six do not.
+                int breite = (int)((messen("aaaaa") + messen("aaaaaa")) / 2);
+                float zeile = hoehe("aaaaa", breite);
+
+                // A word broken inside prints the character at the break once: two lines of five.
+                Assert.Equal(2 * zeile, hoehe("aaaaaaaaaa", breite));
+                // The last character counts when the last line begins in an earlier part.
+                Assert.True(hoehe("aaaaa<b>a</b>", breite) > 1.5 * zeile);
+                // A line narrower than one character still takes one, so the text ends.
+                var schmal = Task.Run(() => hoehe("ab", 1));
+                Assert.Same(schmal, await Task.WhenAny(schmal, Task.Delay(5000)));
+            }
         }
     }
 }

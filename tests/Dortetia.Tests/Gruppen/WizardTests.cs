@@ -68,6 +68,8 @@ namespace Dortetia.Tests.Gruppen
                 GruppenBindingData daten = Oeffnen(profil);
                 string meldung;
 
+                // Question 2 is not answered yet: question 3 is off.
+                Assert.False(daten.Frage3Enabled);
                 Assert.False(daten.IsFinish(out meldung));
                 Assert.StartsWith("Mit Ihren Daten konnte leider kein Ergebnis ermittelt werden.", meldung);
 

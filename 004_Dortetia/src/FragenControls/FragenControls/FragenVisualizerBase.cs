@@ -463,8 +463,8 @@ namespace Dortetia.FragenControls.FragenControls
             FLBenutzer::Benutzerdaten user = FLBenutzer::Benutzerverwaltung.Instance.Benutzerdaten;
 
             // All text controls are resized together, so the first one's font stands for all of
-            // them.
-            if (this.ankreuzControls.Count > 0)
+            // them. In vocabulary mode there are none.
+            if (!IsVokabelModus && this.ankreuzControls.Count > 0)
             {
                 user.SaveDaten("SETTING_TypefaceForAntwortControls", this.ankreuzControls[0].GetCurrentFont().ToOldFormat());
             }

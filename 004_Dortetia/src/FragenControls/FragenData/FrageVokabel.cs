@@ -136,9 +136,10 @@ namespace Dortetia.FragenControls.FragenData
 
         public override void SetControlMode(eFragenControlMode mode)
         {
-            // Returning early on the same mode keeps the example sentence from being appended to
-            // the task text a second time.
+            // The same mode is not graded again. Every other mode starts from the plain task text,
+            // so the example sentence is appended to it once only.
             if (mode == CurrentControlMode) return;
+            InitVokabelnFromDatabase();
 
             // ContentPreview is graded the same way as FragenPreview.
             if (mode == eFragenControlMode.ContentPreview)

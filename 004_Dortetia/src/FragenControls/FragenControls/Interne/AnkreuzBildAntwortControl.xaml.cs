@@ -91,6 +91,13 @@ namespace Dortetia.FragenControls.FragenControls.Interne
 
         public void SetNewAntwortVorschlag(AntwortVorschlag current)
         {
+            // A new suggestion always starts with the picture at normal size, even when current is
+            // null. This runs before the new picture replaces the Tag that the toggle reads.
+            if (PictureTransformed)
+            {
+                OnBildVorschauMouseLeftButtonDown(this, null);
+            }
+
             if (current != null)
             {
                 CurrentVorschlag = current;
@@ -105,13 +112,6 @@ namespace Dortetia.FragenControls.FragenControls.Interne
                 IsChecked = current.UserAnswer;
                 SetToMode(current.Kontext.CurrentControlMode);
                 LoadAntwortBildIfNecessary();
-            }
-
-            // A new suggestion always starts with the picture at normal size, even when current is
-            // null.
-            if (PictureTransformed)
-            {
-                OnBildVorschauMouseLeftButtonDown(this, null);
             }
         }
 
@@ -360,6 +360,12 @@ namespace Dortetia.FragenControls.FragenControls.Interne
                 var hatBeschreibung = !String.IsNullOrEmpty(bi.Beschreibung);
                 containerBildVorschau.ToolTip = bi.Beschreibung;
                 ToolTipService.SetIsEnabled(containerBildVorschau, hatBeschreibung);
+            }
+            else
+            {
+                vorschauImage.Source = null;
+                containerBildVorschau.Tag = null;
+                containerBildVorschau.ToolTip = null;
             }
             if (VorschauWindow != null)
             {

@@ -142,6 +142,13 @@ namespace Dortetia.FragenControls.FragenControls.Interne
 
         private void InitTheControlFornewQuestion()
         {
+            // An enlarged picture from the previous question is shrunk back. This must run before
+            // its Tag is replaced, since the toggle reads the picture still shown.
+            if (this.PictureTransformed)
+            {
+                OnBildVorschauMouseLeftButtonDown(this, null);
+            }
+
             this.LoadAufgabenBilderIfNecessary();            
             
             // The header is hidden in exam mode (see IsPruefungsMode), and its texts are then left
@@ -174,12 +181,6 @@ namespace Dortetia.FragenControls.FragenControls.Interne
                 {
                     this.spHeaderPunkte.ToolTip = "Für diese Aufgabe wird maximal 1 Punkt vergeben.";
                 }
-            }
-
-            // An enlarged picture from the previous question is shrunk back.
-            if (this.PictureTransformed)
-            {
-                OnBildVorschauMouseLeftButtonDown(this, null);
             }
         }
 
@@ -419,11 +420,11 @@ namespace Dortetia.FragenControls.FragenControls.Interne
 
         private void ResetFontAndReloadText()
         {
-            // Only text that RtfHelper reports as containing HTML tags is rebuilt; the cached font
-            // is dropped first so the document picks up the new size.
+            // The cached font is dropped first so the next document picks up the new size. Only
+            // text that RtfHelper reports as containing HTML tags is rebuilt now.
+            this.currentFont = null;
             if (RtfHelper.IsTextWithHtmlTags(this.Frage.AufgabenStellungText))
             {
-                this.currentFont = null;
                 this.rtbFrageVorschauText.Document = RtfHelper.AsDokumentForRtb(this.Frage.AufgabenStellungText, this.GetCurrentFont());
             }
         }

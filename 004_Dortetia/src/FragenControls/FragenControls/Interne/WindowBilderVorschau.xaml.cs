@@ -303,7 +303,7 @@ namespace Dortetia.FragenControls.FragenControls.Interne
       double step = e.Delta > 0 ? 0.1 : -0.1;
       // Each wheel notch changes the zoom by 0.1, however large Delta is; the new zoom is applied
       // through slider_ValueChanged.
-      var @value = slider.Value += step;
+      var @value = slider.Value + step;
 
       if (@value >= slider.Minimum)
         slider.Value = @value;
