@@ -7,7 +7,7 @@ using CommonLib.Shared;
 
 namespace Shared.Lizenz
 {
-    // LiMaType (KeyBased, UsbBinded, Unknown) ist in DorteTia definiert (001 Shared/Lizenz/LiMaType.cs).
+    // LiMaType (KeyBased, UsbBinded, Unknown) ist in DorteTia definiert (DorteTia.Daten, Shared/Lizenz/LiMaType.cs).
 
     internal class LiMaTypeInfo
     {
