@@ -29,14 +29,14 @@ namespace LicenceManager
             string[] args = Environment.GetCommandLineArgs();
             // The first argument is the executable path, so it is not counted as a parameter.
             ParamCount = args.Length - 1;
-            foreach (string t in args)
+            foreach (string arg in args)
             {
                 // Each argument needs a four-character prefix plus at least one value character;
                 // shorter ones and unknown prefixes are ignored, and a repeated prefix keeps the
                 // last value.
-                if (t != null && t.Length > 4)
+                if (arg != null && arg.Length > 4)
                 {
-                    string argString = t.Trim();
+                    string argString = arg.Trim();
 
                     switch (argString.Substring(0, 4))
                     {
