@@ -41,17 +41,16 @@ namespace Dortetia.FragenControls.Gruppen
         {
             get 
             { 
-                // No selection, or an item of another type, yields 0, the same value as
-                // ALLE_FRAGEN_ID.
+                // No selection, or an item of another type, yields ALLE_FRAGEN_ID.
                 GruppenItem item = lvGruppen.SelectedItem as GruppenItem;
                 if (item != null)
                     return item.ID;
                 else 
-                    return 0;
+                    return ALLE_FRAGEN_ID;
             }
             set
             {
-                bool gruppe_gefunsden = false;
+                bool gruppe_gefunden = false;
                 // Does nothing while the list has no ObservableCollection of GruppenItem as its
                 // source.
                 ObservableCollection<GruppenItem> gruppen = lvGruppen.ItemsSource as ObservableCollection<GruppenItem>;
@@ -64,13 +63,13 @@ namespace Dortetia.FragenControls.Gruppen
                         if (item.ID == value)
                         {
                             lvGruppen.SelectedItem = item;
-                            gruppe_gefunsden = true;
+                            gruppe_gefunden = true;
                         }
                     }
 
                     // An unknown ID falls back to the first row rather than leaving the old
                     // selection in place.
-                    if (!gruppe_gefunsden)
+                    if (!gruppe_gefunden)
                         lvGruppen.SelectedIndex = 0;
                 }
             }
