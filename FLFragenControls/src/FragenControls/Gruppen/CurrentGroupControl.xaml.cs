@@ -32,8 +32,8 @@ namespace Dortetia.FragenControls.Gruppen
                 throw new System.InvalidOperationException("Bitte zuerst dem Control ein Fenster als Owner zuweisen, bevor der Wizzard aufgerufen wird");
             // A fresh binding data object is built for each run, so a cancelled run leaves nothing
             // behind here.
-            WindowWizard wizzard = new WindowWizard(Owner, new GruppenBindingData());
-            bool? mit_fragenauswahl = wizzard.ShowDialog();
+            WindowWizard wizard = new WindowWizard(Owner, new GruppenBindingData());
+            bool? mit_fragenauswahl = wizard.ShowDialog();
             // ShowDialog returns null or false on cancel; only a confirmed finish refreshes the
             // description text.
             if ((mit_fragenauswahl.HasValue) && (mit_fragenauswahl.Value))
