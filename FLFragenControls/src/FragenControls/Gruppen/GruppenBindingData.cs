@@ -203,7 +203,7 @@ namespace Dortetia.FragenControls.Gruppen
 		/// </summary>
 		public bool IsFinish(out string a_message)
 		{
-			bool bonusgruppenMessageGruppe = false;
+			bool isFinish = false;
 			// Any answer to question 2 other than yes, including no answer, sends an empty
 			// prerequisite list.
 			string[] selectedScheineVorhanden = (m_Frage2AntwortIstScheinVorhanden == true) ?
@@ -225,7 +225,7 @@ namespace Dortetia.FragenControls.Gruppen
 				if (!gruppe.IsMessageGruppe)
 					Gruppenverwaltung.Instance.SaveGruppenSettings(gruppenSetting);
 
-				bonusgruppenMessageGruppe = !gruppe.IsMessageGruppe;
+				isFinish = !gruppe.IsMessageGruppe;
 			}
 			else
 			{
@@ -233,7 +233,7 @@ namespace Dortetia.FragenControls.Gruppen
 						"Bitte überprüfen Sie, ob alle Daten korrekt eingegeben wurden.";
 			}
 
-			return bonusgruppenMessageGruppe;
+			return isFinish;
 		}
 
 
