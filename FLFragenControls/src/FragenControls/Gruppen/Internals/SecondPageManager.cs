@@ -51,7 +51,7 @@ namespace Dortetia.FragenControls.Gruppen.Internals
             }
         }
 
-        private void OnCheckChanged(bool obj)
+        private void OnCheckChanged(bool check)
         {
             if (DataChangedEvent != null)
                 DataChangedEvent(this);
