@@ -14,10 +14,10 @@ namespace Dortetia.FragenControls.Controls
         /// Name and colour are fixed at construction; only ColumnValue can change and notify the
         /// chart.
         /// </summary>
-        public BalkenStatistik(string name, Brush favoriteColor)
+        public BalkenStatistik(string name, Brush color)
         {
             ColumnName = name;
-            ColumnColor = favoriteColor;
+            ColumnColor = color;
         }
 
         /// <summary>
