@@ -44,9 +44,9 @@ namespace Dortetia
                     var assembly = Assembly.LoadFile(kundenDesign);
                     foreach (Type type in assembly.GetExportedTypes())
                     {
-                        var interface1 = type.GetInterface("IKundenDesign");
+                        var kundenDesignInterface = type.GetInterface("IKundenDesign");
 
-                        if (interface1 != null)
+                        if (kundenDesignInterface != null)
                         {
                             Design = Activator.CreateInstance(type) as IKundenDesign;
                             break;

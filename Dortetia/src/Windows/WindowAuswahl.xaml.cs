@@ -102,10 +102,10 @@ namespace Dortetia.Windows
                 // are clamped to the last index. For example, with 6 tabs a stored 9 becomes 5,
                 // which after the removal is the end of the list.
                 int tabExtraPos = settings.GetDataAsInt("TabExtraPos");
-                string tabExraName = settings.GetDataAsString("TabExtraName");
-                if (!string.IsNullOrEmpty(tabExraName))
+                string tabExtraName = settings.GetDataAsString("TabExtraName");
+                if (!string.IsNullOrEmpty(tabExtraName))
                 {
-                    tiExtrasCaption.Text = tabExraName;
+                    tiExtrasCaption.Text = tabExtraName;
                 }
                 if (tabExtraPos > 0)
                 {
@@ -368,13 +368,13 @@ namespace Dortetia.Windows
                 AuswertungsStand uebungsstand = a_startFragenkatalog.GetAuswertungsstand();
                 AuswertungsstandManager.Instance.Add(uebungsstand);
                 eKenntnisstandAuswahl kenntnisAuswahl;
-                eFragenControlMode reStartStatstik;
-                dialogResult = WindowAuswertung.ShowDialog(this, ref uebungsstand, out kenntnisAuswahl, out reStartStatstik,
+                eFragenControlMode aktion;
+                dialogResult = WindowAuswertung.ShowDialog(this, ref uebungsstand, out kenntnisAuswahl, out aktion,
                                       string.Empty);
                 if (dialogResult != eAuswertungDialogResult.NixMachen)
                 {
                     a_startFragenkatalog = FragenkatalogGeneratorWiederholung.CreateFragenKatalog(
-                        a_startFragenkatalog.GetAuswertungsstand(), kenntnisAuswahl, reStartStatstik);
+                        a_startFragenkatalog.GetAuswertungsstand(), kenntnisAuswahl, aktion);
                 }
             } while (dialogResult != eAuswertungDialogResult.NixMachen);
         }

@@ -48,7 +48,7 @@ namespace Dortetia.Windows
                 header.UnterTitel = "Im Programm: " + KundenDesignLoader.ProductName;
 
                 // The current-group control needs its owner window before it is shown.
-                DeterminegruppenControl();
+                DetermineGruppenControl();
             }
             catch (Exception ex)
             {
@@ -61,7 +61,7 @@ namespace Dortetia.Windows
 
         #region Eventhandler
 
-        private void DeterminegruppenControl()
+        private void DetermineGruppenControl()
         {
             ctrlWizzardStartControl.Owner = this;
             ctrlWizzardStartControl.Visibility = Visibility.Visible;

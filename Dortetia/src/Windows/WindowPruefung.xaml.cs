@@ -418,16 +418,16 @@ namespace Dortetia.Windows
 
             if (noUserData > 0)
             {
-                string translation = string.Format("Einige Fragen ({0}) wurden noch nicht bearbeitet. ", noUserData);
+                string message = string.Format("Einige Fragen ({0}) wurden noch nicht bearbeitet. ", noUserData);
                 // Singular wording for exactly one open question.
                 if (noUserData == 1)
-                    translation = "Eine Frage wurde noch nicht bearbeitet. ";
+                    message = "Eine Frage wurde noch nicht bearbeitet. ";
 
-                translation += "Wollen Sie trotzdem jetzt schon abgeben?";
+                message += "Wollen Sie trotzdem jetzt schon abgeben?";
 
                 dr =
                     NewMessageBox.Show(
-                        translation,
+                        message,
                         "Prüfungsbogen abgeben",
                         System.Windows.Forms.MessageBoxButtons.YesNo,
                         System.Windows.Forms.MessageBoxIcon.Question);
@@ -473,8 +473,8 @@ namespace Dortetia.Windows
                 {
                     // Freezes the bar at the remaining share. Example: 12 of 30 minutes left and a
                     // 500 wide frame gives 0.4, so 200.
-                    var timerC = diffClock.TotalMinutes / span.TotalMinutes;
-                    int width = (int)(borderProgressMask.RenderSize.Width * timerC);
+                    var remainingShare = diffClock.TotalMinutes / span.TotalMinutes;
+                    int width = (int)(borderProgressMask.RenderSize.Width * remainingShare);
                     borderProgress.Width = width;
                 }
                 else
