@@ -121,7 +121,7 @@ namespace Dortetia
         /// </summary>
         private static DataTable ErstelleAuswahlMitBewertung(DataTable dt, DorteTia.Auswahldefinition.Fragendefinition def)
         {
-            var benutzter = Benutzerverwaltung.Instance;
+            var benutzerverwaltung = Benutzerverwaltung.Instance;
 
             //Datum prüfen
             if (def.LetzterZugriffVorTagen > 0)
@@ -132,7 +132,7 @@ namespace Dortetia
                 {
                     // Keeps only questions that were last asked at least the given number of days
                     // ago.
-                    if (benutzter.Benutzerdaten.GetFragenInfo((int)dt.Rows[i]["Nr"]).GetLetzteAbfrageInTagen() < def.LetzterZugriffVorTagen)
+                    if (benutzerverwaltung.Benutzerdaten.GetFragenInfo((int)dt.Rows[i]["Nr"]).GetLetzteAbfrageInTagen() < def.LetzterZugriffVorTagen)
                     {
                         dt.Rows.RemoveAt(i);
                     }
@@ -144,7 +144,7 @@ namespace Dortetia
             {
                 for (int i = dt.Rows.Count - 1; i >= 0; i--)
                 {
-                    var kenntnis = benutzter.Benutzerdaten.GetFragenInfo((int)dt.Rows[i]["Nr"]).GetKentnisstand();
+                    var kenntnis = benutzerverwaltung.Benutzerdaten.GetFragenInfo((int)dt.Rows[i]["Nr"]).GetKentnisstand();
                     if ((def.Kenntnisstand & (eKenntnisstandAuswahl)kenntnis) == 0)
                         dt.Rows.RemoveAt(i);
                 }
@@ -181,13 +181,13 @@ namespace Dortetia
                             itemsSource.Add(FragenDatenFactory.CreateFrage(rowFrage, mode, def, FragenzusatzinfosLoader.CreateInfos));
                         // The seed is only the current millisecond, from 0 to 999, so calls made
                         // in the same millisecond produce the same order.
-                        Random zufallsObi = new Random(DateTime.UtcNow.Millisecond);
+                        Random zufall = new Random(DateTime.UtcNow.Millisecond);
                         var zufallsItemsSource = new System.Collections.ObjectModel.ObservableCollection<Dortetia.Common.Fragen.IFrageBase>();
                         // Picks a random remaining item each time and removes it, so every
                         // question appears exactly once in the shuffled list.
                         while (itemsSource.Count > 0)
                         {
-                            int i = zufallsObi.Next(0, itemsSource.Count);
+                            int i = zufall.Next(0, itemsSource.Count);
                             zufallsItemsSource.Add(itemsSource[i]);
                             itemsSource.RemoveAt(i);
                         }
@@ -229,8 +229,7 @@ namespace Dortetia
                     foreach (var vokabel in itemsSource.OfType<Dortetia.FragenControls.FragenData.FrageVokabel>())
                         vokabel.ChangeRichtung(zufallsRichtung.Next(2) == 0 ? eAbfrageRichtung.GermanEnglish : eAbfrageRichtung.NACH);
                 }
-                var katalog = new FragenKatalog(titel, string.Empty, itemsSource, def);
-                return katalog;
+                return new FragenKatalog(titel, string.Empty, itemsSource, def);
             }
             catch (Exception)
             {

@@ -232,8 +232,8 @@ namespace Dortetia.Pruefung
             // single-section dialog may replace through ref.
             if (m_resultSaved == false)
             {
-                var fragenbogenNr = m_pruefungsDefinition.Fragebogen.GetDataAsInt("ID");
-                Benutzerverwaltung.Instance.Benutzerdaten.GetPruefungsInfo(fragenbogenNr).SetKenntnisstand(kenntnisstand);
+                var fragebogenNr = m_pruefungsDefinition.Fragebogen.GetDataAsInt("ID");
+                Benutzerverwaltung.Instance.Benutzerdaten.GetPruefungsInfo(fragebogenNr).SetKenntnisstand(kenntnisstand);
 
                 m_resultSaved = true;
 
@@ -270,13 +270,10 @@ namespace Dortetia.Pruefung
 
             foreach (var teilFragebogen in m_pruefungsDefinition.TeilFragebogen)
             {
-                TeilpruefungStatistik teilpruefungsStatistik = new TeilpruefungStatistik();
-                teilpruefungsStatistik.Name = teilFragebogen.GetDataAsString("Name");
-
-                var fbnr = teilFragebogen.GetDataAsInt("ID");
-                if (a_themenNr.Contains(fbnr))
+                var teilFragebogenNr = teilFragebogen.GetDataAsInt("ID");
+                if (a_themenNr.Contains(teilFragebogenNr))
                 {
-                    foreach (var frageNr in m_pruefungsDefinition.FragenNr[fbnr])
+                    foreach (var frageNr in m_pruefungsDefinition.FragenNr[teilFragebogenNr])
                     {
                         var kenntnisstand = FragenkatalogGeneratorWiederholung.GetKenntnisstandFromDict(a_stand.KenntnisstandAktuell, frageNr);
                         if ((a_kenntnisstandAuswahl & (eKenntnisstandAuswahl)kenntnisstand) > 0)
