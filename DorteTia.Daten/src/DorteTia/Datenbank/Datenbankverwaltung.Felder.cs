@@ -43,7 +43,7 @@ namespace DorteTia.Datenbank
 
 		#region Einrichten Gruppen
 
-		bool? _enabled;
+		bool? _gruppenEnabled;
 		object _gruppenLock = new object();
 
 		#endregion
@@ -63,7 +63,7 @@ namespace DorteTia.Datenbank
 
 		#region Properties
 
-		public bool IsGruppenEnabled { get { lock (_gruppenLock) return (_enabled ?? (_enabled = EinzigeZeile("GruppenExtInfo").GetDataAsBool("IsEnabled"))).Value; } }
+		public bool IsGruppenEnabled { get { lock (_gruppenLock) return (_gruppenEnabled ?? (_gruppenEnabled = EinzigeZeile("GruppenExtInfo").GetDataAsBool("IsEnabled"))).Value; } }
 
 		bool HasVokabeln { get { lock (_vokabelLock) return Tabelle("FrageVokabel")?.Rows.Count > 0; } }
 

@@ -116,7 +116,7 @@ namespace DorteTia.Datenbank
 					throw new FileNotFoundException("Es wurde keine gültige Datenbank für '" + programTyp + "' gefunden.");
 				programmTyp = programTyp;
 				_tabellen.Clear();
-				_enabled = null;
+				_gruppenEnabled = null;
 				_datenZugriff?.Dispose();
 				_datenZugriff = OeffneStore(gefundeneDatenbank);
 			}
