@@ -15,9 +15,9 @@ namespace Dortetia
 		/// <summary>
 		/// Bit positions of the real topic ID and of the part number inside a virtual ID.
 		/// </summary>
-		private static readonly int firstOffset;
+		private static readonly int themaIdOffset;
 
-		private static readonly int secondOffset;
+		private static readonly int teilOffset;
 
 		/// <summary>
 		/// Read at first use, after Init: Einstellungen.VirtualThemenEnabled switches virtual topics on.
@@ -25,8 +25,8 @@ namespace Dortetia
 		static VirtualThemenHelper()
 		{
 			isActive = Datenbankverwaltung.GetInstance().GetEinstellungenRow().GetDataAsBool("VirtualThemenEnabled");
-			firstOffset = 0;
-			secondOffset = 16;
+			themaIdOffset = 0;
+			teilOffset = 16;
 		}
 
 		internal static bool IsActive { get { return isActive; } }
@@ -36,7 +36,7 @@ namespace Dortetia
 		/// </summary>
 		internal static int GetVirtualId(int themaId, int teil)
 		{
-			return VirtualFlag | (teil << secondOffset) | (themaId << firstOffset);
+			return VirtualFlag | (teil << teilOffset) | (themaId << themaIdOffset);
 		}
 
 		/// <summary>
@@ -47,7 +47,7 @@ namespace Dortetia
 		{
 			if (!isActive || (id & VirtualFlag) == 0)
 				return id;
-			return ((id & ~VirtualFlag) >> firstOffset) & ((1 << (secondOffset - firstOffset)) - 1);
+			return ((id & ~VirtualFlag) >> themaIdOffset) & ((1 << (teilOffset - themaIdOffset)) - 1);
 		}
 
 		/// <summary>
@@ -55,7 +55,7 @@ namespace Dortetia
 		/// </summary>
 		internal static int GetTeilFromVirtualId(int id)
 		{
-			return GetIdFromVirtualId(id) == id ? 0 : (id & ~VirtualFlag) >> secondOffset;
+			return GetIdFromVirtualId(id) == id ? 0 : (id & ~VirtualFlag) >> teilOffset;
 		}
 	}
 }
