@@ -28,7 +28,7 @@ namespace Dortetia.Database.Gruppen
 		/// Every character of the platform newline is a split separator, so "\r\n" yields empty
 		/// entries between lines.
 		/// </summary>
-		protected readonly char[] StringSeperator = System.Environment.NewLine.ToCharArray();
+		protected readonly char[] StringSeparator = System.Environment.NewLine.ToCharArray();
 
 		/// <summary>
 		/// Separator used when composing group names.
@@ -40,13 +40,13 @@ namespace Dortetia.Database.Gruppen
 		/// Names of the chosen target certificates, and the Beschreibung of the group they give
 		/// (null when none); set by Aktualisieren.
 		/// </summary>
-		string _gruppenZieleBr;
-		string _gruppenVorhandenBr;
+		string _zielScheinNamen;
+		string _gruppenBeschreibung;
 
 		/// <summary>
 		/// ScheinID to Name, from table GruppenScheinInfo.
 		/// </summary>
-		Dictionary<string, string> _gruppenLookup;
+		Dictionary<string, string> _scheinNamen;
 
 		/// <summary>
 		/// Copy of table Gruppen.
@@ -63,11 +63,11 @@ namespace Dortetia.Database.Gruppen
 		/// <summary>
 		/// Returns false when no group matches the given target and held certificates.
 		/// </summary>
-		public abstract bool TryGetGruppe(string[] ziel, string[] vorhandeneScheine, out SelectedGroupInfo gruppenRow);
+		public abstract bool TryGetGruppe(string[] ziel, string[] vorhandeneScheine, out SelectedGroupInfo gruppe);
 
-		public string GruppenDescription { get { return _gruppenVorhandenBr; } }
+		public string GruppenDescription { get { return _gruppenBeschreibung; } }
 
-		public string ZielScheinDescription { get { return _gruppenZieleBr; } }
+		public string ZielScheinDescription { get { return _zielScheinNamen; } }
 
 		#endregion Properties
 
@@ -82,9 +82,9 @@ namespace Dortetia.Database.Gruppen
 		public void Reload()
 		{
 			_gruppen = Datenbankverwaltung.GetInstance().GetGruppenTabelle("Gruppen");
-			_gruppenLookup = new Dictionary<string, string>();
+			_scheinNamen = new Dictionary<string, string>();
 			foreach (DataRow row in Datenbankverwaltung.GetInstance().GetGruppenTabelle("GruppenScheinInfo").Rows)
-				_gruppenLookup[row.GetDataAsString("ScheinID")] = row.GetDataAsString("Name");
+				_scheinNamen[row.GetDataAsString("ScheinID")] = row.GetDataAsString("Name");
 			Aktualisieren();
 		}
 
@@ -122,8 +122,8 @@ namespace Dortetia.Database.Gruppen
 		{
 			GruppenSettings settings = GetGruppenSettings();
 			SelectedGroupInfo gruppe;
-			_gruppenVorhandenBr = TryGetGruppe(settings.ScheinZiel, settings.ScheinVorhanden, out gruppe) ? gruppe.Beschreibung : null;
-			_gruppenZieleBr = string.Join(", ", settings.ScheinZiel.Select(id => Schein(id).Name));
+			_gruppenBeschreibung = TryGetGruppe(settings.ScheinZiel, settings.ScheinVorhanden, out gruppe) ? gruppe.Beschreibung : null;
+			_zielScheinNamen = string.Join(", ", settings.ScheinZiel.Select(id => Schein(id).Name));
 		}
 
 		/// <summary>
@@ -139,7 +139,7 @@ namespace Dortetia.Database.Gruppen
 		/// </summary>
 		protected HashSet<string> Scheine(DataRow row, string spalte)
 		{
-			return new HashSet<string>((row.GetDataAsString(spalte) ?? "").Split(StringSeperator, StringSplitOptions.RemoveEmptyEntries));
+			return new HashSet<string>((row.GetDataAsString(spalte) ?? "").Split(StringSeparator, StringSplitOptions.RemoveEmptyEntries));
 		}
 
 		/// <summary>
@@ -148,7 +148,7 @@ namespace Dortetia.Database.Gruppen
 		protected GruppenScheinInfo Schein(string id)
 		{
 			string name;
-			return new GruppenScheinInfo { ID = id, Name = _gruppenLookup.TryGetValue(id, out name) ? name : id };
+			return new GruppenScheinInfo { ID = id, Name = _scheinNamen.TryGetValue(id, out name) ? name : id };
 		}
 
 		#endregion Methods

@@ -19,11 +19,11 @@ namespace Dortetia.Database.Gruppen
 			return GruppenMitZiel(a_gewaehlteZielScheine).SelectMany(row => Scheine(row, "VorhandeneScheine")).Distinct().Select(Schein).ToList();
 		}
 
-		public override bool TryGetGruppe(string[] ziel, string[] vorhandeneScheine, out SelectedGroupInfo gruppenRow)
+		public override bool TryGetGruppe(string[] ziel, string[] vorhandeneScheine, out SelectedGroupInfo gruppe)
 		{
 			DataRow row = GruppenMitZiel(ziel).Where(r => Scheine(r, "VorhandeneScheine").IsSubsetOf(vorhandeneScheine))
 				.OrderByDescending(r => r.GetDataAsBool("IsPreferedMessageGruppe")).ThenByDescending(r => r.GetDataAsInt("Prioritaet")).ThenByDescending(r => Scheine(r, "VorhandeneScheine").Count).FirstOrDefault();
-			gruppenRow = row == null ? null : new SelectedGroupInfo { Id = row.GetDataAsInt("GruppenID"), Beschreibung = row.GetDataAsString("Beschreibung"), IsMessageGruppe = row.GetDataAsBool("IsMessageGruppe") };
+			gruppe = row == null ? null : new SelectedGroupInfo { Id = row.GetDataAsInt("GruppenID"), Beschreibung = row.GetDataAsString("Beschreibung"), IsMessageGruppe = row.GetDataAsBool("IsMessageGruppe") };
 			return row != null;
 		}
 

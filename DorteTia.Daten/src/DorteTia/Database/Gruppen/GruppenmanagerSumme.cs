@@ -17,20 +17,20 @@ namespace Dortetia.Database.Gruppen
 			return a_gewaehlteZielScheine.SelectMany(ziel => base.GetVoraussetzungsScheine(new[] { ziel })).GroupBy(schein => schein.ID).Select(g => g.First()).ToList();
 		}
 
-		public override bool TryGetGruppe(string[] ziel, string[] vorhandeneScheine, out SelectedGroupInfo gruppenRow)
+		public override bool TryGetGruppe(string[] ziel, string[] vorhandeneScheine, out SelectedGroupInfo gruppe)
 		{
-			gruppenRow = null;
+			gruppe = null;
 			foreach (string einzelZiel in ziel)
 			{
 				SelectedGroupInfo teil;
 				if (!base.TryGetGruppe(new[] { einzelZiel }, vorhandeneScheine, out teil))
 				{
-					gruppenRow = null;
+					gruppe = null;
 					return false;
 				}
-				gruppenRow = gruppenRow == null ? teil : new SelectedGroupInfo { Id = gruppenRow.Id, Beschreibung = gruppenRow.Beschreibung + Environment.NewLine + teil.Beschreibung, IsMessageGruppe = gruppenRow.IsMessageGruppe || teil.IsMessageGruppe };
+				gruppe = gruppe == null ? teil : new SelectedGroupInfo { Id = gruppe.Id, Beschreibung = gruppe.Beschreibung + Environment.NewLine + teil.Beschreibung, IsMessageGruppe = gruppe.IsMessageGruppe || teil.IsMessageGruppe };
 			}
-			return gruppenRow != null;
+			return gruppe != null;
 		}
 	}
 }
