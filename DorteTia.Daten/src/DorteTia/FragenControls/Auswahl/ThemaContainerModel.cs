@@ -12,7 +12,7 @@ namespace Dortetia.FragenControls.Auswahl
 	/// </summary>
 	public class ThemaContainerModel
 	{
-		private ReadOnlyCollection<ThemaViewModel> unterThemenViewModels = null;
+		private ReadOnlyCollection<ThemaViewModel> themenViewModels = null;
 		/// <summary>
 		/// IDs of the currently selected topics.
 		/// </summary>
@@ -20,7 +20,7 @@ namespace Dortetia.FragenControls.Auswahl
 
 		public ThemaContainerModel(IList<ThemaViewModel> themen)
 		{
-			unterThemenViewModels = new ReadOnlyCollection<ThemaViewModel>(themen);
+			themenViewModels = new ReadOnlyCollection<ThemaViewModel>(themen);
 			foreach (ThemaViewModel thema in AlleThemen(themen))
 				thema.PropertyChanged += OnThemaPropertyChanged;
 		}
@@ -46,7 +46,7 @@ namespace Dortetia.FragenControls.Auswahl
 
 		#region Public Properties
 
-		public ReadOnlyCollection<ThemaViewModel> Themen { get { return unterThemenViewModels; } private set { unterThemenViewModels = value; } }
+		public ReadOnlyCollection<ThemaViewModel> Themen { get { return themenViewModels; } private set { themenViewModels = value; } }
 
 		/// <summary>
 		/// IDs of the selected topics and sub-topics, in tree order. Setting selects exactly the
