@@ -21,13 +21,13 @@ namespace DorteTia.Datenbank
         /// are known (Gut); GehtSo when GEHTSO_PROZENT or more are known at least partly (Gut or
         /// GehtSo); else Schlecht.
         /// </summary>
-        public static eKenntnisstand GetKenntnisstand(ICollection<eKenntnisstand> a_fragen)
+        public static eKenntnisstand GetKenntnisstand(ICollection<eKenntnisstand> a_stufen)
         {
             // A level is counted by its bit of eKenntnisstandAuswahl, so DREIMAL_RICHTIG counts as Gut.
             bool Mindestens(int prozent, eKenntnisstandAuswahl auswahl) =>
-                a_fragen.Count(stand => ((eKenntnisstandAuswahl)stand & auswahl) != 0) * 100 >= prozent * a_fragen.Count;
+                a_stufen.Count(stand => ((eKenntnisstandAuswahl)stand & auswahl) != 0) * 100 >= prozent * a_stufen.Count;
 
-            if (a_fragen.Count == 0 || Mindestens(UNBEANTWORTET_PROZENT, eKenntnisstandAuswahl.Unbekannt))
+            if (a_stufen.Count == 0 || Mindestens(UNBEANTWORTET_PROZENT, eKenntnisstandAuswahl.Unbekannt))
                 return eKenntnisstand.Unbekannt;
             if (Mindestens(GUT_PROZENT, eKenntnisstandAuswahl.Gut))
                 return eKenntnisstand.Gut;
