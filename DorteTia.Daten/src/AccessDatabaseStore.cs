@@ -73,9 +73,9 @@ internal sealed class AccessDatabaseStore : IDataStore, IDisposable
 		return ids;
 	}
 
-	public object GetValue(string name)
+	public object GetValue(string query)
 	{
-		using (OleDbCommand cmd = new OleDbCommand(name, connection))
+		using (OleDbCommand cmd = new OleDbCommand(query, connection))
 			return cmd.ExecuteScalar();
 	}
 

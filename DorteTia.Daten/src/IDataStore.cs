@@ -15,7 +15,7 @@ internal interface IDataStore : IDisposable
 
 	List<int> ListIds(string name);
 
-	object GetValue(string name);
+	object GetValue(string query);
 }
 
 /// <summary>

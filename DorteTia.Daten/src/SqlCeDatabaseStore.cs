@@ -73,9 +73,9 @@ internal sealed class SqlCeDatabaseStore : IDataStore, IDisposable
 		return ids;
 	}
 
-	public object GetValue(string name)
+	public object GetValue(string query)
 	{
-		using (SqlCeCommand cmd = new SqlCeCommand(name, connection))
+		using (SqlCeCommand cmd = new SqlCeCommand(query, connection))
 			return cmd.ExecuteScalar();
 	}
 
