@@ -21,22 +21,22 @@ namespace FLPrinting
       int nFrageNummer = 1;
       foreach (Dortetia.Common.Fragen.IFrageBase frage in aFragenkatalog.AlleFragen)
       {
-        PrintParts.PrintPart tmp;
+        PrintParts.PrintPart printPart;
         switch (frage.Fragentyp)
         {
           case DorteTia.Auswahldefinition.eFragentyp.FT_Vokabeln:
             {
-              tmp = CreateVokabel(frage, aFragenkatalog);
+              printPart = CreateVokabel(frage, aFragenkatalog);
               break;
             }
           default:
             {
-              tmp = CreateFrage(nFrageNummer, frage);
+              printPart = CreateFrage(nFrageNummer, frage);
               break;
             }
 
         }
-        aListPrintParts.Add(tmp);
+        aListPrintParts.Add(printPart);
         // The number counts vocabulary entries too, so numbered questions can have gaps.
         nFrageNummer++;
       }
@@ -45,7 +45,7 @@ namespace FLPrinting
 
     private static FLPrinting.PrintParts.PrintPartTitle CreateTitle(FragenKatalog fragenkatalog)
     {
-      int nZeit = (int)fragenkatalog.ZeitOriginal;
+      int nZeit = fragenkatalog.ZeitOriginal;
       string sZeit = nZeit > 0 ? string.Format("{0} Minuten", nZeit) : string.Empty;
       string sTitle = string.IsNullOrEmpty(fragenkatalog.Titel) ? "Fragebogen" : fragenkatalog.Titel;
       string starthinweis = string.Empty;
@@ -62,14 +62,10 @@ namespace FLPrinting
       var frageMpc = a_frage as Dortetia.FragenControls.FragenData.FrageMultipleChoice;
       if (frageMpc != null)
       {
-        int nCounter = 0;
         foreach (Dortetia.Common.Fragen.AntwortVorschlag antwortVorschlag in frageMpc.AntwortVorschlagsListe)
         {
-          string sTmp;
           // MPC answers get an empty order symbol.
-          sTmp = "";
-          AddAntwortToList(listAntwort, sTmp, antwortVorschlag.AnswerText, antwortVorschlag.IsValidAnswer, antwortVorschlag.AnswerPicture);
-          nCounter++;
+          AddAntwortToList(listAntwort, "", antwortVorschlag.AnswerText, antwortVorschlag.IsValidAnswer, antwortVorschlag.AnswerPicture);
         }
       }
       System.Data.DataRow drFrage = a_frage.DataRow;
