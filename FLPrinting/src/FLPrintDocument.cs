@@ -163,8 +163,8 @@ namespace FLPrinting
     /// </summary>
     private SizeF GetKarteiKartenSize(PrintPageEventArgs e)
     {
-      return new SizeF((float)e.MarginBounds.Width / (float)PrintContext.KarteikartenSpalten,
-                      (float)e.MarginBounds.Height / (float)PrintContext.KarteikartenZeilen);
+      return new SizeF((float)e.MarginBounds.Width / PrintContext.KarteikartenSpalten,
+                      (float)e.MarginBounds.Height / PrintContext.KarteikartenZeilen);
     }
 
     private void PrintKarteikartenRahmen(PrintPageEventArgs e)
@@ -175,13 +175,13 @@ namespace FLPrinting
       {
         e.Graphics.DrawLine(PrintContext.KarteikartenKastenPen
                             , e.MarginBounds.Left, e.MarginBounds.Top + (z * karteiKartenSize.Height)
-                            , e.MarginBounds.Left + (int)e.MarginBounds.Width, e.MarginBounds.Top + (z * karteiKartenSize.Height));
+                            , e.MarginBounds.Left + e.MarginBounds.Width, e.MarginBounds.Top + (z * karteiKartenSize.Height));
       }
       for (int s = 0; s <= PrintContext.KarteikartenSpalten; s++)
       {
         e.Graphics.DrawLine(PrintContext.KarteikartenKastenPen
                             , e.MarginBounds.Left + (s * karteiKartenSize.Width), e.MarginBounds.Top
-                            , e.MarginBounds.Left + (s * karteiKartenSize.Width), e.MarginBounds.Top + (int)e.MarginBounds.Height);
+                            , e.MarginBounds.Left + (s * karteiKartenSize.Width), e.MarginBounds.Top + e.MarginBounds.Height);
       }
     }
 
@@ -195,24 +195,24 @@ namespace FLPrinting
       this.PrintContext.WorkingRectangle = new Rectangle((int)(e.MarginBounds.Left + (karteiKartenSize.Width * a_spalte)), (int)(e.MarginBounds.Top + (karteiKartenSize.Height * a_zeile)), (int)karteiKartenSize.Width, (int)karteiKartenSize.Height);
 
       // Anpassen der Selection des PrintContexts
-      var actuallSelection = this.m_originalPrintPartSelection;
+      var actualSelection = this.m_originalPrintPartSelection;
 
       // Fragenkarte soll gedruckt werden
       if (this.m_karteikartenSeite == eKarteikartenSeite.Aufgabe)
       {
         // The task side never shows solutions.
-        RemoveFlagIfSet(ref actuallSelection, FLPrinting.PrintParts.ePrintPartSelection.Loesung);
+        RemoveFlagIfSet(ref actualSelection, FLPrinting.PrintParts.ePrintPartSelection.Loesung);
       }
       // Antwortkarte soll gedruckt werden
       else
       {
-        RemoveFlagIfSet(ref actuallSelection, FLPrinting.PrintParts.ePrintPartSelection.Aufgaben);
+        RemoveFlagIfSet(ref actualSelection, FLPrinting.PrintParts.ePrintPartSelection.Aufgaben);
         // um die Vokabel-Aufgaben bei Weglassen der Lösungen auch auf der Frage-Karte zu drucken, hier zwangsweise lösungen hinzufügen
-        actuallSelection |= FLPrinting.PrintParts.ePrintPartSelection.Loesung;
+        actualSelection |= FLPrinting.PrintParts.ePrintPartSelection.Loesung;
         // um irgendwelche MPC-Aufgaben dann auch auf der Frage-Karte zu drucken, hier entsprechend die Auswahl entfernen (ansonsten wurden die nur auf einer Karteikarten-seite gedruckt!)
-        actuallSelection |= FLPrinting.PrintParts.ePrintPartSelection.KeineMpcAuswahl;
+        actualSelection |= FLPrinting.PrintParts.ePrintPartSelection.KeineMpcAuswahl;
       }
-      this.PrintContext.Selection = actuallSelection;
+      this.PrintContext.Selection = actualSelection;
       // zurücksetzen der Frage um neue Größe + Stand, nach Anpassung auszurechnen
       m_listPartsFragen[m_listCounter].Reset(this.PrintContext);
     }
