@@ -15,9 +15,8 @@ namespace FLPrinting
     {
       m_originMargins = this.DefaultPageSettings.Margins;
 
-      var hardMargins = new { x = this.DefaultPageSettings.HardMarginX, y = this.DefaultPageSettings.HardMarginY };
-      int widthToAdd = (int)hardMargins.x;
-      int heightToAdd = (int)hardMargins.y;
+      int widthToAdd = (int)this.DefaultPageSettings.HardMarginX;
+      int heightToAdd = (int)this.DefaultPageSettings.HardMarginY;
 
       if (OriginAtMargins)
       {
