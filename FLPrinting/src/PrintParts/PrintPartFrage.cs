@@ -137,15 +137,14 @@ namespace FLPrinting.PrintParts
         {
             nrLaufend = a_nrLaufend;
             m_frage = a_frage;
-            var copyAntwortListe = antwortliste;
             m_antwortListe = new List<MPCAntwort>();
             // Draws a random remaining item each round, so every order is possible; an empty input
             // gives an empty answer list.
-            while (copyAntwortListe.Count > 0)
+            while (antwortliste.Count > 0)
             {
-                var index = s_randomGenerator.Next(0, copyAntwortListe.Count); 
-                m_antwortListe.Add(copyAntwortListe[index]);
-                copyAntwortListe.RemoveAt(index);
+                var index = s_randomGenerator.Next(0, antwortliste.Count); 
+                m_antwortListe.Add(antwortliste[index]);
+                antwortliste.RemoveAt(index);
             }
             // Must run after the shuffle, because the letters follow the printed order.
             SetOrderSymbol();
@@ -450,13 +449,13 @@ namespace FLPrinting.PrintParts
                 posX += printContext.GetAbstandX();
                 PrintTools.PrintKaestchen(printContext, posX, posY, isChecked, isPrinting);
 
-                Rectangle borderF1 = new Rectangle(
+                Rectangle antwortLayoutRect = new Rectangle(
                     (int)(posX + xsize * 2),
                     (int)posY,
                     (int)(broad - xsize * 3),
                     printContext.WorkingRectangle.Height);
 
-                return Math.Max(FormattedTextPrinter.DrawFormattedString(g, antwort, printContext.FontStandard, Brushes.Black, borderF1, isPrinting), xsize);
+                return Math.Max(FormattedTextPrinter.DrawFormattedString(g, antwort, printContext.FontStandard, Brushes.Black, antwortLayoutRect, isPrinting), xsize);
             }
 
             private float PrintMPCAntwortBilder(FLPrintContext printContext, float offsetX, float offsetY, bool isPrinting)
@@ -475,14 +474,13 @@ namespace FLPrinting.PrintParts
                         && !antwortItem.IstRichtig))
                     {
                         // temp Berechung
-                        float dummy = 0;
+                        float imageWidth = 0;
                         float dummyY = 0;
-                        var imageHeight = PrintTools.PrintImage(printContext, antwortItem.BildAntwort, false, ref dummy, ref dummyY);
-                        var offH = dummy;
+                        var imageHeight = PrintTools.PrintImage(printContext, antwortItem.BildAntwort, false, ref imageWidth, ref dummyY);
 
                         // Starts a new row when the next picture would not fit. The row advances
                         // by its tallest picture.
-                        if ((printContext.WorkingRectangle.Width - offsetX - imageHeight - offH) <= 0)
+                        if ((printContext.WorkingRectangle.Width - offsetX - imageHeight - imageWidth) <= 0)
                         {
                             newHeight += maxHeight;
                             offsetY += maxHeight;
