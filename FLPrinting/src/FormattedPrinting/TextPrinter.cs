@@ -298,10 +298,10 @@ namespace FLPrinting.FormattedPrinting
         {
             float ascent = font.FontFamily.GetCellAscent(font.Style);
             float descent = font.FontFamily.GetCellDescent(font.Style);
-            float heigth = ascent + descent;
+            float height = ascent + descent;
 
             float maxHeight = _graphics.MeasureString("ABCabc", font, new SizeF(int.MaxValue, int.MaxValue)).Height;
-            float ascentPixel = (ascent / heigth) * maxHeight;
+            float ascentPixel = (ascent / height) * maxHeight;
 
             return ascentPixel;
         }
