@@ -93,9 +93,9 @@ namespace FLPrinting
                 foreach (ComboBoxItem printProcess in cmbDruckauswahl.Items)
                 {
                     // Karteikarten werden nicht angeboten, wenn es nur die Fallback und die DIN A4 Template gibt: Diese sind nicht für den Druck geeignet
-                    int tempValue;
-                    if (int.TryParse(printProcess.Tag.ToString(), out tempValue) &&
-                        (tempValue & (int) ePrintPartSelection.Karteikarte) != 0)
+                    int tagValue;
+                    if (int.TryParse(printProcess.Tag.ToString(), out tagValue) &&
+                        (tagValue & (int) ePrintPartSelection.Karteikarte) != 0)
                     {
                         printProcess.Visibility = Visibility.Collapsed;
                     }
@@ -232,7 +232,7 @@ namespace FLPrinting
             // The button appears only when some question has attachments and the database reports
             // an attachment file.
             bool hasAnhaenge =
-                partList.OfType<PrintPartFrage>().Select(part => part)
+                partList.OfType<PrintPartFrage>()
                     .Any(frage => frage.HasAnhaenge) && Datenbankverwaltung.GetInstance().IsAnlagenVorhanden();
 
             btnAnhaengeDrucken.Visibility = hasAnhaenge ? Visibility.Visible : Visibility.Collapsed;
@@ -546,9 +546,9 @@ namespace FLPrinting
                 imgHeight = 5;
             context.ImgHeightRows = imgHeight;
 
-            int AntwortHeight;
-            int.TryParse(((ComboBoxItem) cmbAntwortSize.SelectedItem).Tag.ToString(), out AntwortHeight);
-            context.AntwortHeightRows = AntwortHeight;
+            int antwortHeight;
+            int.TryParse(((ComboBoxItem) cmbAntwortSize.SelectedItem).Tag.ToString(), out antwortHeight);
+            context.AntwortHeightRows = antwortHeight;
 
             // The orientation is always vertical here; the window offers no control for it.
             context.FragenOrientation = eFragenOrientation.Vertical;
@@ -687,9 +687,7 @@ namespace FLPrinting
 
         private ePrintPartSelection GetPrintPartSelection()
         {
-            var partSelection = (ePrintPartSelection) int.Parse((cmbDruckauswahl.SelectedItem as ComboBoxItem).Tag as string);
-
-            return partSelection;
+            return (ePrintPartSelection) int.Parse((cmbDruckauswahl.SelectedItem as ComboBoxItem).Tag as string);
         }
 
         /// <summary>
