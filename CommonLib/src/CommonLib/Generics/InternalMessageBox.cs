@@ -58,7 +58,7 @@ namespace CommonLib.Generics
         }
 
         #region Initialisierungen
-        private void PrepairBox()
+        private void PrepareBox()
         {
             Text = titel;
 
@@ -77,7 +77,7 @@ namespace CommonLib.Generics
 
             // Layout has to be done before the modal dialog opens; the sound plays just before it
             // appears.
-            PrepairBox();
+            PrepareBox();
             PlaySound();
             return ShowDialog();
 
