@@ -11,15 +11,10 @@ namespace Dortetia.FragenControls.VocCorrector
     public class CorrectionConfig
     {
         /// <summary>
-        /// Schlüssel zum Speichern
+        /// Schlüssel zum Speichern. Load and Save find the profile entry by this key, so renaming
+        /// it hides settings saved earlier.
         /// </summary>
         public const string Key = "VocCorrectionConfigKey";
-
-        /// <summary>
-        /// Load and Save find the profile entry by this key, so renaming it hides settings saved
-        /// earlier.
-        /// </summary>
-        public const string key = Key;
 
         public bool UseAlternativen { get; set; }
         public bool IgnoreGrossKleinschreibung { get; set; }

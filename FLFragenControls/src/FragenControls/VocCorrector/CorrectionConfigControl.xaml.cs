@@ -47,7 +47,7 @@ namespace Dortetia.FragenControls.VocCorrector
         {
             Benutzerdaten userData = Benutzerverwaltung.Instance.Benutzerdaten;
             // With no entry stored under the key, the fallback shows the default options.
-            var config = userData.GetDaten<CorrectionConfig>(CorrectionConfig.key, new CorrectionConfig());
+            var config = userData.GetDaten<CorrectionConfig>(CorrectionConfig.Key, new CorrectionConfig());
 
             SetCorrectionConfig(config);
         }
@@ -55,7 +55,7 @@ namespace Dortetia.FragenControls.VocCorrector
         public void Save()
         {
             var config = GetCorrectionConfig();
-            DorteTia.Benutzer.Benutzerverwaltung.Instance.Benutzerdaten.SaveDaten(CorrectionConfig.key, config);
+            DorteTia.Benutzer.Benutzerverwaltung.Instance.Benutzerdaten.SaveDaten(CorrectionConfig.Key, config);
         }
 
         public void SetToDefault()
