@@ -32,7 +32,7 @@ public partial class FragenVisualizer : FragenVisualizerBase
         base.AnkreuzBereich   = ankreuzBereich;
         base.FrageAnzeige     = frageAnzeige;
 
-        PrepairControlsAndBinding();
+        PrepareControlsAndBinding();
 
         // NaN lets the control size to its container at run time. The designer keeps a fixed size.
         if (System.ComponentModel.LicenseManager.UsageMode != System.ComponentModel.LicenseUsageMode.Designtime)

@@ -59,7 +59,7 @@ namespace Dortetia.FragenControls.FragenControls
         /// A derived class must call this once before a question arrives. The bindings have no
         /// source, so they resolve UserAntwort or UserAnswer against each control's DataContext.
         /// </summary>
-        protected void PrepairControlsAndBinding()
+        protected void PrepareControlsAndBinding()
         {
             if (!IsVokabelModus)
             {
@@ -67,8 +67,8 @@ namespace Dortetia.FragenControls.FragenControls
                 // is ever extended later, so picture questions use at most these four.
                 for (int i = 0; i < 4; i++)
                 {
-                    CreateAnkreuzAntworControl();
-                    CreateBilderAnkreuzAntworControl(i);
+                    CreateAnkreuzAntwortControl();
+                    CreateBilderAnkreuzAntwortControl(i);
                 }
 
                 Binding freitextBinding = new Binding();
@@ -89,7 +89,7 @@ namespace Dortetia.FragenControls.FragenControls
             vokabelControl.JumpToNextVokabelRequired += OnJumpToNextQuestionRequired;
         }
 
-        private void CreateAnkreuzAntworControl()
+        private void CreateAnkreuzAntwortControl()
         {
             AnkreuzAntwortControl control = new AnkreuzAntwortControl();
             control.Margin = new Thickness(0, 0, 0, 3);
@@ -105,7 +105,7 @@ namespace Dortetia.FragenControls.FragenControls
             ankreuzControls.Add(control);
         }
 
-        private void CreateBilderAnkreuzAntworControl(int orderNumber)
+        private void CreateBilderAnkreuzAntwortControl(int orderNumber)
         {
             AnkreuzBildAntwortControl control = new AnkreuzBildAntwortControl();
             control.Margin = new Thickness(0, 0, 0, 3);
@@ -170,12 +170,12 @@ namespace Dortetia.FragenControls.FragenControls
                 {
                     int column = 0;
 
-                    foreach (AntwortVorschlag _antwort in datenObjektMultipleChoice.AntwortVorschlagsListe)
+                    foreach (AntwortVorschlag antwort in datenObjektMultipleChoice.AntwortVorschlagsListe)
                     {
                         AnkreuzBildAntwortControl bildControl = ankreuzBildControls[column];
                         ColumnDefinition columnDef = new ColumnDefinition();
                         AnkreuzBereich.ColumnDefinitions.Add(columnDef);
-                        bildControl.SetNewAntwortVorschlag(_antwort);
+                        bildControl.SetNewAntwortVorschlag(antwort);
                         bildControl.Margin = new Thickness(0, 0, 0, 0);
                         AnkreuzBereich.Children.Add(bildControl);
                         Grid.SetColumn(bildControl, column);
@@ -204,14 +204,14 @@ namespace Dortetia.FragenControls.FragenControls
         private void ExtendAnkreuzfelderWennNoetig(FrageMultipleChoice frage)
         {
             // The text list only grows, never shrinks. Up to four suggestions fit the controls
-            // made in PrepairControlsAndBinding. Example: 6 suggestions and 4 controls create 2
+            // made in PrepareControlsAndBinding. Example: 6 suggestions and 4 controls create 2
             // more, which get the same binding and events.
             if (frage.AntwortVorschlagsListe.Count > 4 && ankreuzControls.Count < frage.AntwortVorschlagsListe.Count)
             {
                 int fehlend = frage.AntwortVorschlagsListe.Count - ankreuzControls.Count;
                 for (int i = 0; i < fehlend; i++)
                 {
-                    CreateAnkreuzAntworControl();
+                    CreateAnkreuzAntwortControl();
                 }
             }
         }

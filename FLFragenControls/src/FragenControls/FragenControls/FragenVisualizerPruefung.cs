@@ -26,14 +26,14 @@ namespace Dortetia.FragenControls.FragenControls
         {
             this.InitializeComponent();
             // These must follow InitializeComponent, because the named elements are null before
-            // it. They must also precede PrepairControlsAndBinding.
+            // it. They must also precede PrepareControlsAndBinding.
             this.AnkreuzBereich = this.ankreuzBereich;
             this.FrageAnzeige = this.frageAnzeige;
             this.freitextControl.Modus = VisualizerModus.Pruefung;
             // The inner header is hidden because this control draws its own header row. Hidden
             // still reserves its space.
             this.frageAnzeige.frageHeader.Visibility = Visibility.Hidden;
-            this.PrepairControlsAndBinding();
+            this.PrepareControlsAndBinding();
 
             if (LicenseManager.UsageMode != LicenseUsageMode.Designtime)
             {
