@@ -123,7 +123,7 @@ namespace Dortetia.FragenControls.FragenControls.Interne
                 throw new InvalidOperationException(string.Format("FragenAnzeige erlaubt nur die Frage als DataContext! Aktueller Typ: {0}", typToString));
             }
 
-            InitTheControlFornewQuestion();
+            InitTheControlForNewQuestion();
         }
 
         public string FragenText
@@ -140,7 +140,7 @@ namespace Dortetia.FragenControls.FragenControls.Interne
             control.rtbFrageVorschauText.Document = RtfHelper.AsDokumentForRtb(text, control.GetCurrentFont());
         }
 
-        private void InitTheControlFornewQuestion()
+        private void InitTheControlForNewQuestion()
         {
             // An enlarged picture from the previous question is shrunk back. This must run before
             // its Tag is replaced, since the toggle reads the picture still shown.
