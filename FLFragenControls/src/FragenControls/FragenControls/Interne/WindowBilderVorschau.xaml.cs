@@ -143,7 +143,7 @@ namespace Dortetia.FragenControls.FragenControls.Interne
     private UIElement ToControl( BildInfo bild )
     {
       // The Tag carries the BildInfo that OnNailBildMouseClick reads back.
-      Border bi = new Border { Style = Resources[ "MainBorder" ] as Style, Margin = new Thickness(1), Padding = new Thickness(2, 2, 2, 2), CornerRadius = new CornerRadius(1), Cursor = Cursors.Hand, Tag = bild };
+      Border border = new Border { Style = Resources[ "MainBorder" ] as Style, Margin = new Thickness(1), Padding = new Thickness(2, 2, 2, 2), CornerRadius = new CornerRadius(1), Cursor = Cursors.Hand, Tag = bild };
 
       StackPanel panel = new StackPanel();
       Image img = new Image { Source = bild.AsImage };
@@ -151,9 +151,9 @@ namespace Dortetia.FragenControls.FragenControls.Interne
       panel.Children.Add( img );
       panel.Children.Add( textblock );
 
-      bi.Child = panel;
+      border.Child = panel;
 
-      return bi;
+      return border;
     }
 
     /// <summary>
@@ -178,10 +178,10 @@ namespace Dortetia.FragenControls.FragenControls.Interne
 
     private void OnNailBildMouseClick(object sender, MouseButtonEventArgs e)
     {
-      Border bi = sender as Border;
-      if( bi != null )
+      Border border = sender as Border;
+      if( border != null )
       {
-        BildInfo bild = bi.Tag as BildInfo;
+        BildInfo bild = border.Tag as BildInfo;
         SetVorschauBild(bild);
       }
     }
@@ -303,10 +303,10 @@ namespace Dortetia.FragenControls.FragenControls.Interne
       double step = e.Delta > 0 ? 0.1 : -0.1;
       // Each wheel notch changes the zoom by 0.1, however large Delta is; the new zoom is applied
       // through slider_ValueChanged.
-      var @value = slider.Value + step;
+      var zoom = slider.Value + step;
 
-      if (@value >= slider.Minimum)
-        slider.Value = @value;
+      if (zoom >= slider.Minimum)
+        slider.Value = zoom;
     }
 
     private void Window_Closed(object sender, EventArgs e)
