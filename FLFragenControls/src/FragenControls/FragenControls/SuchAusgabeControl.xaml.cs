@@ -252,16 +252,16 @@ namespace Dortetia.FragenControls.FragenControls
         public int[] GetSelectedFragen()
         {
             // Nothing ticked gives an empty array, not null.
-            List<int> SelectedFragen = new List<int>();
+            List<int> selectedFragen = new List<int>();
             if(IsValidKatalogSelected)
             {               
                 foreach (IFrageBase frage in Katalog)
                 {
                     if (frage.IsSelected)
-                        SelectedFragen.Add(frage.Nummer);
+                        selectedFragen.Add(frage.Nummer);
                 }
             }
-            return SelectedFragen.ToArray();
+            return selectedFragen.ToArray();
         }
         #endregion
         #region Click

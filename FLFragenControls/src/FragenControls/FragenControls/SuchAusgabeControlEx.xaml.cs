@@ -69,9 +69,9 @@ namespace Dortetia.FragenControls.FragenControls
         {
             get
             {
-                // Returns 0 outside vocabulary mode, or when neither of the two entries is
+                // Returns VON outside vocabulary mode, or when neither of the two entries is
                 // selected.
-                eAbfrageRichtung richtung = 0;
+                eAbfrageRichtung richtung = eAbfrageRichtung.VON;
                 if (IsVokabelMode)
                 {
                     if(cbAbfrageRichtung.SelectedIndex == 0)
