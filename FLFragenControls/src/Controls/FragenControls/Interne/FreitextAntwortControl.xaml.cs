@@ -15,7 +15,7 @@ using DorteTia.Benutzer;
 namespace Dortetia.Controls.FragenControls.Interne
 {
     /// <summary>
-    /// Interaktionslogik für AntwortControl_Freitext.xaml
+    /// Interaktionslogik für FreitextAntwortControl.xaml
     /// </summary>
     public partial class FreitextAntwortControl
     {

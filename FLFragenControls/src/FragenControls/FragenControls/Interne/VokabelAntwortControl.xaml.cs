@@ -146,7 +146,7 @@ namespace Dortetia.FragenControls.FragenControls.Interne
 
         private void WishJumpToNextVokabel()
         {
-            // Wenn diese Veranstaltung wirklich eine Implementierung hat, sollte das
+            // Wenn dieses Event wirklich eine Implementierung hat, sollte das
             // JumpToNextTask-Event schon im Controller-Code verkettet worden sein
             if (this.JumpToNextVokabelRequired != null)
             {
